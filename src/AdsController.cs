@@ -1,6 +1,4 @@
-using engine.factories;
 using engine.integrations;
-using engine.state_manager;
 using engine.unity;
 
 using UnityEngine;
@@ -25,9 +23,11 @@ public sealed class AdsController {
   }
 
   /// <summary>
-  /// The body is empty, so neither _adPlace nor AdShow is reached from here.
+  /// Remembers the place, whose reward AdShowComplete applies, and shows the ad.
   /// </summary>
   public void ShowAd(IntegrationEventAdPlace adPlace) {
+    _adPlace = adPlace;
+    AdShow();
   }
 
   private void AdShow() {

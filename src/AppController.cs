@@ -2,7 +2,6 @@ using engine.controllers;
 using engine.events;
 using engine.helpers;
 using engine.network;
-using engine.purchase;
 using engine.system;
 using engine.unity;
 

@@ -2,7 +2,6 @@ using engine.unity;
 using engine.events;
 using UnityEngine;
 using DG.Tweening;
-using ActionStreetMap.Core.Scene;
 
 /// <summary>
 /// While alive, it switches to joystick mode and lets the double follow GPS. When destroyed, the

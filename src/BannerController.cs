@@ -1,7 +1,5 @@
 using engine.helpers;
 using engine.integrations;
-using engine.logs;
-using engine.state_manager;
 using engine.unity;
 
 using System;
@@ -52,9 +50,11 @@ public sealed class BannerController {
   }
 
   /// <summary>
-  /// The body is empty, so _adPlace is set only by ShowFirstBanner.
+  /// Remembers the place, whose reward AdShowComplete applies, and shows a due banner.
   /// </summary>
   public void ShowAd(IntegrationEventAdPlace adPlace) {
+    _adPlace = adPlace;
+    AdShow();
   }
 
   public void OnAdShowComplete() {

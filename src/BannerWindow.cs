@@ -1,5 +1,4 @@
 using UnityEngine;
-using com.ootii.Messages;
 using engine.operations;
 using engine.unity;
 using engine.filesystem;
@@ -38,11 +37,19 @@ public class BannerWindow : BaseGameWindow
     private int _errorCounter;
     private BannerData _bannerData;
 
-    /// <summary>
-    /// Does nothing with the parameters, so no banner window is opened through this call.
-    /// </summary>
     public static void Show(BannerWindowParams showParams)
     {
+        if (_instance != null)
+        {
+            return;
+        }
+
+        BannerWindow window = Load("BannerWindow") as BannerWindow;
+        window.Params.queueType = WindowQueue.Type.New;
+        window.Params.needFader = true;
+        window.Params.isModal = true;
+        window.Params.allowTouchOutside = false;
+        window.InternalShow(showParams);
     }
 
     public static void HideWindow()

@@ -63,6 +63,10 @@ public class BonusConfigurator : Photon.MonoBehaviour {
         Invoke("RemoveBonus", (float)bonusOnMapData.lifeTime);
     }
 
+    private void RemoveBonus() {
+        ImDeath();
+    }
+
     private void OnDeath() {
         PhotonNetwork.Destroy(gameObject);
     }

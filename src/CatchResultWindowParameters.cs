@@ -2,7 +2,6 @@ using UnityEngine;
 using engine.unity;
 using engine.operations;
 using engine.filesystem;
-using com.ootii.Messages;
 
 /// <summary>
 /// Parameters passed to the catch result window.

@@ -1,5 +1,4 @@
 using engine.helpers;
-using engine.netdata.map;
 using engine.unity;
 using UnityEngine;
 

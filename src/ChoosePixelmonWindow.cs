@@ -13,7 +13,7 @@ public class ChoosePixelmonWindowParams : WindowShowParameters
   /// pixelmonToSwitch is optional. When it is set, each listed card is given its combat power for
   /// comparison.
   /// </summary>
-  public ChoosePixelmonWindowParams(List<PixelmonFightData> exceptionList_, Action<PixelMonData> okBtnCallback_, PixelmonFightData pixelmonToSwitch_ = null)
+  public ChoosePixelmonWindowParams(List<PixelmonFightData> exceptionList_, Action<PixelMonData> okBtnCallback_ = null, PixelmonFightData pixelmonToSwitch_ = null)
   {
     this.okBtnCallback = okBtnCallback_;
     this.exceptionList = exceptionList_;

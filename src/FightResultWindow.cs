@@ -1,5 +1,4 @@
 using System;
-using engine;
 using engine.unity;
 using UnityEngine;
 

@@ -1,7 +1,5 @@
-using engine;
 using engine.helpers;
 using engine.unity;
-using UnityStandardAssets.ImageEffects;
 using UnityEngine;
 
 /// <summary>

@@ -3,7 +3,6 @@ using UnityEngine;
 using engine.events;
 using engine.unity;
 using engine.operations;
-using engine.stat;
 
 [ScreenParams(BaseGameScreenType.KillCamScreen)]
 public class KillCamScreen : BaseGameScreen

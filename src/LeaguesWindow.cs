@@ -1,5 +1,4 @@
 using UnityEngine;
-using system.core.models;
 using engine.unity;
 
 

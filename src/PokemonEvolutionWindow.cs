@@ -160,6 +160,8 @@ public partial class PokemonEvolutionWindow : BaseGameWindow
 
     private void UpdateMoneys(UserController.EventData args)
     {
+        essentialLabel.text = UserController.Get.GetUserMoney(MoneyType.ESSENTIAL).ToString();
+        candyLabel.text = UserController.Get.GetUserMoney(MoneyType.CANDY).ToString();
     }
 
     #endregion

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using DG.Tweening.Core;
 using engine.data;
 using engine.helpers;
 using engine.system;

@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+using engine.unity;
+using UnityEngine;
+
+/// <summary>A notice on screen; it removes itself after a few seconds.</summary>
+public class UINotify : MonoBehaviour
+{
+	public UILabel text;
+
+	public void Show(NotifyData data)
+	{
+		text.text = data.text;
+		Invoke("Close", NotifyController.ShowSeconds);
+	}
+
+	private void Close()
+	{
+		Destroy(gameObject);
+	}
+}
+
+/// <summary>Shows notices and keeps every notice pushed in this run.</summary>
+public sealed class NotifyController
+{
+	public const float ShowSeconds = 3f;
+
+	private static NotifyController _instance;
+
+	public static NotifyController Get { get { return _instance ?? (_instance = new NotifyController()); } }
+
+	public readonly List<NotifyData> Notices = new List<NotifyData>();
+
+	public void Push(NotifyData data)
+	{
+		Notices.Add(data);
+		Debug.Log("[Notify] " + data.type + ": " + data.text);
+		ScreenController.Get.LoadUI("UINotify", true).GetComponent<UINotify>().Show(data);
+	}
+}

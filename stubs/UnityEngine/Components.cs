@@ -1,0 +1,95 @@
+// Stand-in for UnityEngine (Unity engine API): Animation, Animator, ParticleSystem, AudioSource/AudioClip, Canvas, UI.RawImage.
+namespace UnityEngine
+{
+    /// <summary>Legacy animation: a played clip runs for clipLength seconds.</summary>
+    public class Animation : Behaviour
+    {
+        [SerializeField] float clipLength = 1f;
+        [SerializeField] string defaultClip = "";
+        string playing;
+        float endsAt;
+        public bool isPlaying => playing != null && isActiveAndEnabled && Time.time < endsAt;
+        public bool Play() => Play(defaultClip);
+        public bool Play(string name)
+        {
+            if (!isActiveAndEnabled) return false;
+            playing = name;
+            endsAt = Time.time + clipLength;
+            return true;
+        }
+        public void Stop() => playing = null;
+    }
+
+    /// <summary>Keeps the state it was told to play.</summary>
+    public class Animator : Behaviour
+    {
+        public float speed = 1f;
+        internal string state { get; private set; }
+        public void Play(string stateName) => state = stateName;
+        public void Stop() => state = null;
+        public void Rebind() => state = null;
+    }
+
+    /// <summary>Emits for duration seconds after Play (looping emits until Stop).</summary>
+    public class ParticleSystem : Component
+    {
+        [SerializeField] float duration = 1f;
+        [SerializeField] bool loop;
+        bool started;
+        float endsAt;
+        public bool isPlaying => started && gameObject.activeInHierarchy && (loop || Time.time < endsAt);
+        public void Play() { started = true; endsAt = Time.time + duration; }
+        public void Stop() => started = false;
+    }
+
+    public class AudioClip : Object
+    {
+        /// <summary>Seconds: a WAV's data size over its byte rate, 1 for other formats.</summary>
+        public float length { get; }
+        internal AudioClip(byte[] file)
+        {
+            bool wav = file.Length > 44 && file[8] == 'W' && file[9] == 'A' && file[10] == 'V' && file[11] == 'E';
+            length = wav ? (file.Length - 44) / (float)System.Math.Max(1, System.BitConverter.ToInt32(file, 28)) : 1f;
+        }
+    }
+
+    /// <summary>Plays nothing audible; keeps what is playing for clip.length seconds.</summary>
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public bool loop, mute;
+        float endsAt = -1f;
+        public bool isPlaying => clip != null && isActiveAndEnabled && (loop ? endsAt >= 0f : Time.time < endsAt);
+        public void Play() => endsAt = Time.time + (clip != null ? clip.length : 0f);
+        public void Stop() => endsAt = -1f;
+        /// <summary>Plays a clip over the current one; while it lasts the source counts as playing.</summary>
+        public void PlayOneShot(AudioClip shot) { if (shot != null && isActiveAndEnabled) endsAt = Mathf.Max(endsAt, Time.time + shot.length); }
+    }
+
+    public class Material : Object
+    {
+        public Shader shader;
+        public Texture mainTexture;
+    }
+
+    /// <summary>Draws nothing; holds its own material.</summary>
+    public class Renderer : Component
+    {
+        Material mat;
+        public Material material => mat ??= new Material { name = name };
+    }
+
+    public class Canvas : Behaviour
+    {
+        internal override void Attach(GameObject g) { base.Attach(g); g.UseRectTransform(new Vector2(Screen.width, Screen.height)); }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public class RawImage : Behaviour
+    {
+        public Texture texture;
+        public Color color = Color.white;
+    }
+}
