@@ -24,15 +24,11 @@ public static class AppVersionAndroid {
     public const string DeploySchemeName = "DataScheme";
     public const string DeployPath = "static/deploy";
 
-    /// <summary>
-    /// DeployVersions is formatted with {3} as the array object, so the output shows its type name,
-    /// not its elements.
-    /// </summary>
     public static string DeployVersion = "14.13";
     public static readonly string[] DeployVersions = new[] { "14.13" };
 
     public static string ToString() {
         return string.Format("VersionName: {0}; PhotonVersion: {1}; DeployVersion: {2}; DeployVersions: {3}; DeployPath: {4}; DeploySchemeName: {5}",
-                            VersionName, PhotonVersion, DeployVersion, DeployVersions, DeployPath, DeploySchemeName);
+                            VersionName, PhotonVersion, DeployVersion, string.Join(", ", DeployVersions), DeployPath, DeploySchemeName);
     }
 }

@@ -19,7 +19,7 @@ public sealed class AstralTwinController {
 
 	/// <summary>
 	/// First access needs MyPlayer to exist; otherwise the constructor throws and _instance stays
-	/// null.
+	/// null. Get makes a new one for the new player once a scene reload has destroyed the old.
 	/// </summary>
 	private AstralTwinController() {
 		isAstralTwinActive = false;
@@ -37,7 +37,7 @@ public sealed class AstralTwinController {
 	}
 
 	public static AstralTwinController Get {
-		get { return _instance ?? (_instance = new AstralTwinController()); }
+		get { return _instance != null && _instance._playerController != null ? _instance : (_instance = new AstralTwinController()); }
 	}
 
 	private static readonly BaseEvent<EventData> Dispatcher = new BaseEvent<EventData>();

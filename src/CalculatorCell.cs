@@ -20,21 +20,21 @@ public class CalculatorCell : MonoBehaviour
   }
 
   /// <summary>
-  /// Lets the player pick the cell's creature; its stats show at the level typed in the cell.
+  /// Picks the game's next creature for the cell (owned or not; the choose window would leave out
+  /// the deck's); its stats show at the level typed in the cell.
   /// </summary>
   public void OnCellClick()
   {
-    ChoosePixelmonWindow.Show(new ChoosePixelmonWindowParams(new System.Collections.Generic.List<PixelmonFightData>(), data =>
-    {
-      this.pixelmonData = data;
-      int levelNum;
-      int.TryParse(this.level.value, out levelNum);
-      PixelmonLevelData lvl = UserPixelmonController.Get.GetPixelmonLevelByLevel(data.id, levelNum);
-      this.nameMon.text = LocalizationManager.GetTranslate(data.title);
-      this.element.text = ArtikulController.Get.GetPixelmonElementTypeByID(data.id).ToString();
-      this.HP.text = lvl.hp.ToString();
-      this.damage.text = lvl.damage.ToString();
-    }));
+    var mons = engine.data.PixelMonStorageData.Get.GetValues();
+    PixelMonData data = mons[(mons.IndexOf(this.pixelmonData) + 1) % mons.Count];
+    this.pixelmonData = data;
+    int levelNum;
+    int.TryParse(this.level.value, out levelNum);
+    PixelmonLevelData lvl = UserPixelmonController.Get.GetPixelmonLevelByLevel(data.id, levelNum);
+    this.nameMon.text = LocalizationManager.GetTranslate(data.title);
+    this.element.text = ArtikulController.Get.GetPixelmonElementTypeByID(data.id).ToString();
+    this.HP.text = lvl.hp.ToString();
+    this.damage.text = lvl.damage.ToString();
   }
 
 }

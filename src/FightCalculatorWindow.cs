@@ -460,12 +460,11 @@ public class FightCalculatorWindow : engine.unity.BaseGameWindow
 
         int critDamage = 0;
         //crit chance hit
-        if (UnityEngine.Random.Range(0, 100) <= critChance)
+        if (UnityEngine.Random.Range(0, 100) < critChance)
         {
             // critValue is a percentage of base damage and the cast truncates it. Damage 40 with
             // critValue 50 gives 20 extra. With no matching entry critValue is 0, so any passing
-            // roll adds 0. The roll is 0..99 compared with <=, so critChance 30 passes on 31 of
-            // 100 rolls.
+            // roll adds 0. The roll is 0..99, so critChance 30 passes on 30 of 100 rolls.
             critDamage = (int)(damage * (critValue / 100f));
         }
 

@@ -481,15 +481,14 @@ public class FightWindow : BaseGameWindow
 				}
 
 				var damage = dataFight.damage;
-				// Random.Range(0, 100) gives 0..99, so with <= a probability of 0 still fires 1
-				// time in 100, and 99 or more always fires.
-				if (UnityEngine.Random.Range(0, 100) <= dataFight.level.abilityProbability)
+				// Random.Range(0, 100) gives 0..99, so a probability of P fires P times in 100.
+				if (UnityEngine.Random.Range(0, 100) < dataFight.level.abilityProbability)
 				{
 					damage = dataFight.level.abilityDamage;
 				}
 
 				int crit = 0;
-				if (UnityEngine.Random.Range(0, 100) <= critChance)
+				if (UnityEngine.Random.Range(0, 100) < critChance)
 				{
 					// critValue is a percentage of the hit. For example, 40 damage at critValue 50
 					// gives crit 20, for 60 total.
@@ -555,13 +554,12 @@ public class FightWindow : BaseGameWindow
 	}
 
 	/// <summary>
-	/// Puts pxmData2 in pxmData1's deck slot, then removes pxmData1, so the order of the other mons
-	/// is kept.
+	/// Puts pxmData2 in pxmData1's slot of the team, then saves the team as the deck, so the order
+	/// of the other mons is kept.
 	/// </summary>
 	public void ReplacePixelmon(PixelMonData pxmData1, PixelMonData pxmData2)
 	{
-		var decklist = new List<PixelMonData>();
-		decklist = UserController.Get.GetSavedPixelmonDeck();
+		var decklist = listTeam1.ConvertAll(data => data.pixelMon);
 		decklist.Insert(decklist.FindIndex(data => data == pxmData1), pxmData2);
 		decklist.Remove(pxmData1);
 
@@ -588,7 +586,7 @@ public class FightWindow : BaseGameWindow
 
 	/// <summary>
 	/// Swaps two player cells, reshuffles the attack order and saves the new cell order as the
-	/// deck. Both cells must be in team1cells.
+	/// deck (hidden cells left out). Both cells must be in team1cells.
 	/// </summary>
 	public void SwapCells(FightCell from, FightCell to)
 	{
@@ -605,9 +603,15 @@ public class FightWindow : BaseGameWindow
 
 		RebuildQueue();
 
+		// The team follows the cells, so a fight saves the swapped order too.
+		listTeam1.Clear();
 		var deck = new List<int>();
 		foreach (var cell in cells)
-			deck.Add(cell.PixelMonData.pixelMon.id);
+			if (cell.PixelMonData != null)
+			{
+				listTeam1.Add(cell.PixelMonData);
+				deck.Add(cell.PixelMonData.pixelMon.id);
+			}
 
 		UserController.Get.SavePixelmonDeck(deck, true);
 	}

@@ -136,7 +136,7 @@ public class InitScreen : BaseGameScreen
         LoadingProgressEvent.GlobalDispatch(LoadingProgressEventArgs.CacheEvent);
 
         int userId = SharedSettings.Get.GetValue<int>("serverUserId", 0);
-		
+        UnsubscribeGetDeployVersion();
         NetworkController.Get.Subscribe(OnGetDeployComplete, NetworkEventType.GET_DEPLOY_COMPLETE);
         NetworkController.Get.Subscribe(OnGetDeployError, NetworkEventType.GET_DEPLOY_ERROR);
         NetworkController.Get.ProcessGetDeployVersion(userId);
@@ -155,7 +155,6 @@ public class InitScreen : BaseGameScreen
 	
     void OnGetDeployError(NetworkEventArgs args)
     {
-        // The deploy handlers stay subscribed on error, so a retry adds them again.
         MessageWindow.Show(new MessageWindowParams("Get deploy version error! Try Again", string.Empty, string.Empty,
             () =>
             {

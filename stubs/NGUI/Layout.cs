@@ -2,10 +2,10 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>Lays active children out in rows of 'columns' cells (0: one row), sorted by name, each cell as big as its widgets.</summary>
+/// <summary>Lays active children out in rows of 'columns' cells (0: one row; 3 as the game's prefabs set it), sorted by name, each cell as big as its widgets.</summary>
 public class UITable : MonoBehaviour
 {
-	public int columns;
+	public int columns = 3;
 	public Vector2 padding = Vector2.zero;
 
 	public void Reposition()

@@ -82,6 +82,12 @@ public class UIButton : MonoBehaviour
 public class UIInput : MonoBehaviour
 {
 	public string value = "";
+
+	/// <summary>Sets the text, as typing would.</summary>
+	public void Set(string value)
+	{
+		this.value = value;
+	}
 }
 
 /// <summary>Fades the widget's alpha from 'from' to 'to' over 'duration' seconds once enabled, then disables itself.</summary>

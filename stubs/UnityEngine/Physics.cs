@@ -166,10 +166,17 @@ namespace UnityEngine
                     if (!a.box.Intersects(b.box) || a.c is SphereCollider sa && b.c is SphereCollider sb && !sa.Touches(sb)) continue;
                     now.Add((a.c, b.c));
                     if (touching.Contains((a.c, b.c))) continue;
-                    Messages.Send(a.c.gameObject, "OnTriggerEnter", b.c, false, false);
-                    if (b.c) Messages.Send(b.c.gameObject, "OnTriggerEnter", a.c, false, false);
+                    Enter(a.c, a.rb, b.c);
+                    if (b.c) Enter(b.c, b.rb, a.c);
                 }
             touching = now;
+        }
+
+        /// <summary>As Unity: to the collider's object, and to its Rigidbody's when that is another.</summary>
+        static void Enter(Collider c, Rigidbody rb, Collider other)
+        {
+            Messages.Send(c.gameObject, "OnTriggerEnter", other, false, false);
+            if (rb && c && rb.gameObject != c.gameObject) Messages.Send(rb.gameObject, "OnTriggerEnter", other, false, false);
         }
     }
 }

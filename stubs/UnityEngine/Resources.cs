@@ -97,7 +97,8 @@ namespace UnityEngine
     /// <summary>Stands in for prefabs: inactive template objects whose serialized object fields hold child placeholders.</summary>
     internal static class Placeholders
     {
-        const int MaxDepth = 4, ListSize = 3;
+        // Arrays: 3 entries (three fight cells a side, three gold cubes); lists: 6 (the result rows of up to six items).
+        const int MaxDepth = 4, ArraySize = 3, ListSize = 6;
 
         internal static GameObject Create(string path)
         {
@@ -125,8 +126,8 @@ namespace UnityEngine
                 if (depth >= MaxDepth) continue;
                 if (t.IsArray && Usable(t.GetElementType()))
                 {
-                    var arr = Array.CreateInstance(t.GetElementType(), ListSize);
-                    for (int i = 0; i < ListSize; i++) arr.SetValue(Child(c, f.Name + i, t.GetElementType(), depth), i);
+                    var arr = Array.CreateInstance(t.GetElementType(), ArraySize);
+                    for (int i = 0; i < ArraySize; i++) arr.SetValue(Child(c, f.Name + i, t.GetElementType(), depth), i);
                     f.SetValue(c, arr);
                 }
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && Usable(t.GetGenericArguments()[0]))
