@@ -33,9 +33,7 @@ public sealed class TutorialController
 {
 	public enum StepId
 	{
-		Step1 = 1,
-		Step2,
-		Step3,
+		Step3 = 3,
 	}
 
 	private static TutorialController _instance;

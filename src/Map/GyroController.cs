@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Turns an AR camera with the device's gyroscope. On a device without one the camera keeps its level
-/// start rotation.
+/// Holds an AR camera at its start rotation, which depends on whether the device has a gyroscope
+/// (its attitude is not read).
 /// </summary>
 public sealed class GyroController
 {

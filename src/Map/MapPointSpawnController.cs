@@ -2,12 +2,12 @@ using engine.unity;
 using UnityEngine;
 
 /// <summary>
-/// Spawns game points on the map around the player.
+/// Spawns the enemy portal on the map in front of the player.
 /// </summary>
 public sealed class MapPointSpawnController
 {
 	/// <summary>
-	/// Points spawn only while this is set; the AR screens clear it while they are open.
+	/// The portal spawns only while this is set; the AR screens clear it while they are open.
 	/// </summary>
 	public static bool enablemobs = true;
 
@@ -43,7 +43,7 @@ public sealed class EnemyPortal : MonoBehaviour
 
 	void Start()
 	{
-		MonoSingleton<MapUnitsController>.Get.Dispatch(MapUnitsController.EventType.ENEMY_PORTAL_APPEAR, new MapUnitsController.MapUnitsEventArgs(gameObject));
+		MonoSingleton<MapUnitsController>.Get.Dispatch(MapUnitsController.EventType.ENEMY_PORTAL_APPEAR, new MapUnitsController.MapUnitsEventArgs());
 		Invoke("OpenFight", OpenTime);
 	}
 
@@ -51,7 +51,7 @@ public sealed class EnemyPortal : MonoBehaviour
 	{
 		// A rival from a search has no trainer, nick or cups: the fight window makes them up.
 		FightWindow.Show(new FightWindowParams(null, null, null, 0));
-		MonoSingleton<MapUnitsController>.Get.Dispatch(MapUnitsController.EventType.ENEMY_PORTAL_DISAPPEAR, new MapUnitsController.MapUnitsEventArgs(gameObject));
+		MonoSingleton<MapUnitsController>.Get.Dispatch(MapUnitsController.EventType.ENEMY_PORTAL_DISAPPEAR, new MapUnitsController.MapUnitsEventArgs());
 		MapScreen.Get.SetActiveUI(true);
 		Destroy(gameObject);
 	}

@@ -19,12 +19,6 @@ public sealed class MapUnitsController : MonoSingleton<MapUnitsController>
 
 	public class MapUnitsEventArgs
 	{
-		public GameObject unit;
-
-		public MapUnitsEventArgs(GameObject unit)
-		{
-			this.unit = unit;
-		}
 	}
 
 	private readonly BaseEvent<MapUnitsEventArgs> _dispatcher = new BaseEvent<MapUnitsEventArgs>();

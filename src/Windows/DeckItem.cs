@@ -61,9 +61,4 @@ public class DeckItem : MonoBehaviour
             chooseWindow.Hide();
         }
     }
-
-    public void OnInfoClick()
-    {
-        PokemonInfoWindow.Show(new PokemonInfoWindowParams { id = _data.id, canUpgrade = true });
-    }
 }

@@ -55,7 +55,6 @@ public class MessageWindow : BaseGameWindow
     public UILabel title;
     public UILabel text;
     public UITexture image;
-    public UIButton okBtn;
     public UILabel okBtnLabel;
     public UIButton cancelBtn;
     public UILabel cancelBtnLabel;

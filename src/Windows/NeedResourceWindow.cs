@@ -93,13 +93,4 @@ public class NeedResourceWindow : BaseGameWindow
     {
         Hide();
     }
-
-    /// <summary>
-    /// Essential is bought in the shop's ESSENTIAL block.
-    /// </summary>
-    public void OnShopClick()
-    {
-        Hide();
-        ShopWindow.Show(ShopItemsBlockType.ESSENTIAL);
-    }
 }

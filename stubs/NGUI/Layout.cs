@@ -44,9 +44,6 @@ public class UITable : MonoBehaviour
 /// <summary>Lays active children out on fixed cells, sorted by name, 'maxPerLine' a line (0: one line).</summary>
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement { Horizontal, Vertical }
-
-	public Arrangement arrangement = Arrangement.Horizontal;
 	public int maxPerLine;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
@@ -57,9 +54,7 @@ public class UIGrid : MonoBehaviour
 		foreach (Transform t in NGUITools.GetChildList(transform))
 		{
 			float z = t.localPosition.z;
-			t.localPosition = arrangement == Arrangement.Horizontal
-				? new Vector3(cellWidth * x, -cellHeight * y, z)
-				: new Vector3(cellWidth * y, -cellHeight * x, z);
+			t.localPosition = new Vector3(cellWidth * x, -cellHeight * y, z);
 			if (++x >= maxPerLine && maxPerLine > 0)
 			{
 				x = 0;

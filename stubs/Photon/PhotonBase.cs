@@ -22,20 +22,10 @@ public class PunRPC : Attribute
 public enum PhotonTargets
 {
     All,
-    Others,
-    MasterClient,
-    AllBuffered,
-    OthersBuffered,
-    AllViaServer,
-    AllBufferedViaServer
+    MasterClient
 }
 
+/// <summary>A player in the room; offline, only this client.</summary>
 public class PhotonPlayer
 {
-    public readonly bool isLocal;
-
-    public PhotonPlayer(bool isLocal)
-    {
-        this.isLocal = isLocal;
-    }
 }

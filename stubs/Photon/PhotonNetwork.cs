@@ -3,8 +3,6 @@ using UnityEngine;
 
 public static class PhotonNetwork
 {
-    public static readonly PhotonPlayer player = new PhotonPlayer(true);
-
     public static bool isMasterClient
     {
         get { return true; }

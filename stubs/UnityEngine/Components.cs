@@ -17,29 +17,25 @@ namespace UnityEngine
             endsAt = Time.time + clipLength;
             return true;
         }
-        public void Stop() => playing = null;
     }
 
     /// <summary>Keeps the state it was told to play.</summary>
     public class Animator : Behaviour
     {
-        public float speed = 1f;
         internal string state { get; private set; }
         public void Play(string stateName) => state = stateName;
         public void Stop() => state = null;
         public void Rebind() => state = null;
     }
 
-    /// <summary>Emits for duration seconds after Play (looping emits until Stop).</summary>
+    /// <summary>Emits for duration seconds after Play.</summary>
     public class ParticleSystem : Component
     {
         [SerializeField] float duration = 1f;
-        [SerializeField] bool loop;
         bool started;
         float endsAt;
-        public bool isPlaying => started && gameObject.activeInHierarchy && (loop || Time.time < endsAt);
+        public bool isPlaying => started && gameObject.activeInHierarchy && Time.time < endsAt;
         public void Play() { started = true; endsAt = Time.time + duration; }
-        public void Stop() => started = false;
     }
 
     public class AudioClip : Object
@@ -59,9 +55,7 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop, mute;
         float endsAt = -1f;
-        public bool isPlaying => clip != null && isActiveAndEnabled && (loop ? endsAt >= 0f : Time.time < endsAt);
         public void Play() => endsAt = Time.time + (clip != null ? clip.length : 0f);
-        public void Stop() => endsAt = -1f;
         /// <summary>Plays a clip over the current one; while it lasts the source counts as playing.</summary>
         public void PlayOneShot(AudioClip shot) { if (shot != null && isActiveAndEnabled) endsAt = Mathf.Max(endsAt, Time.time + shot.length); }
     }
@@ -89,7 +83,5 @@ namespace UnityEngine.UI
 {
     public class RawImage : Behaviour
     {
-        public Texture texture;
-        public Color color = Color.white;
     }
 }

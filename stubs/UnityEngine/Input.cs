@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 
     public struct Touch
     {
@@ -127,7 +127,6 @@ namespace UnityEngine
         float heading;
         public bool enabled { get; set; }
         public float trueHeading => enabled ? heading : 0f;
-        public float magneticHeading => trueHeading;
         /// <summary>The device heading in degrees (0..360) reported while the compass is enabled.</summary>
         public void SimulateHeading(float degrees) => heading = Mathf.Repeat(degrees, 360f);
     }

@@ -201,10 +201,6 @@ namespace UnityEngine
 
         internal static void AddInvoke(MonoBehaviour mb, string method, float time) =>
             invokes.Add(new InvokeEntry { mb = mb, method = method, at = Time.time + time });
-        internal static void CancelInvoke(MonoBehaviour mb, string method) =>
-            invokes.RemoveAll(i => ReferenceEquals(i.mb, mb) && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour mb, string method) =>
-            invokes.Any(i => ReferenceEquals(i.mb, mb) && (method == null || i.method == method));
 
         internal static Coroutine StartRoutine(MonoBehaviour mb, IEnumerator routine)
         {
@@ -218,16 +214,6 @@ namespace UnityEngine
             routines.Add(co);
             Advance(co);
             return co;
-        }
-
-        internal static void StopRoutines(MonoBehaviour mb, object which)
-        {
-            foreach (Coroutine r in routines.ToArray())
-                if (ReferenceEquals(r.owner, mb) && (which == null || r.root == which || which is string s && r.root.GetType().Name.Contains("<" + s + ">")))
-                {
-                    r.Stop();
-                    routines.Remove(r);
-                }
         }
 
         static void StepRoutines(bool endOfFrame)

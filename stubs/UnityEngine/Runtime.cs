@@ -9,7 +9,6 @@ namespace UnityEngine
         public static float deltaTime => 1f / 60f;
         public static float smoothDeltaTime => deltaTime;
         public static float time { get; private set; }
-        public static float realtimeSinceStartup => time;
         public static int frameCount { get; private set; }
         internal static void Advance() { frameCount++; time = frameCount * deltaTime; }
         internal static void Reset() { frameCount = 0; time = 0f; }
@@ -30,20 +29,11 @@ namespace UnityEngine
         static string Dir(string path) { Directory.CreateDirectory(path); return path; }
         public static string persistentDataPath =>
             Dir(Environment.GetEnvironmentVariable("GAME_DATA_PATH") is { Length: > 0 } p ? p : Path.Combine(Directory.GetCurrentDirectory(), ".run", "persistent"));
-        public static string temporaryCachePath => Dir(Path.Combine(Directory.GetCurrentDirectory(), ".run", "cache"));
         public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
         public static bool isEditor => false;
-        public static bool isMobilePlatform => false;
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static string version => typeof(Application).Assembly.GetName().Version?.ToString(3) ?? "1.0.0";
         public static int targetFrameRate { get; set; } = -1;
         public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
-        /// <summary>Sends OnApplicationQuit to the active behaviours and prints a line.</summary>
-        public static void Quit()
-        {
-            PlayerLoop.Call("OnApplicationQuit", false);
-            Console.WriteLine("Application.Quit");
-        }
 
         /// <summary>Writes a blank PNG of the screen size (a 1x1 white image) to persistentDataPath/filename.</summary>
         public static void CaptureScreenshot(string filename)
@@ -57,13 +47,11 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 1080;
         public static int height { get; set; } = 1920;
-        public static float dpi => 320f;
     }
 
     public static class SystemInfo
     {
         public static bool supportsGyroscope => false;
-        public static string deviceUniqueIdentifier => Environment.MachineName + "-" + Environment.UserName;
         public static int systemMemorySize => (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes >> 20);
         public static int graphicsMemorySize => 0;
     }
@@ -73,7 +61,7 @@ namespace UnityEngine
         public static int vSyncCount { get; set; } = 1;
     }
 
-    public enum KeyCode { None = 0, Escape = 27, Space = 32 }
+    public enum KeyCode { None = 0 }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }

@@ -47,11 +47,6 @@ namespace engine.unity
             _events.Subscribe(handler, key);
         }
 
-        public void Unsubscribe<TKey>(Action handler, TKey key)
-        {
-            _events.Unsubscribe(handler, key);
-        }
-
         public void DispatchEvent(GameEvent gameEvent)
         {
             _events.Dispatch(gameEvent);
