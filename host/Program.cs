@@ -24,6 +24,7 @@ static class Program
 		listener.Stop();
 		GameServer.Start(port, FindData());
 		Environment.SetEnvironmentVariable("HTTP_PROXY", "http://127.0.0.1:" + port);
+		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
 
 		SceneManager.sceneLoaded += (scene, mode) => { if (scene.name == "Init") AppController.Get.Init(); };
 		LoadingProgressEvent.GlobalSubscribe(args => Console.WriteLine("loading: " + args.message));

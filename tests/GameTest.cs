@@ -30,6 +30,7 @@ public abstract class GameTest : IDisposable
 			DataDir = FindData();
 			GameServer.Start(port, DataDir);
 			Environment.SetEnvironmentVariable("HTTP_PROXY", "http://127.0.0.1:" + port);
+			Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
 			SceneManager.sceneLoaded += (scene, mode) => { if (scene.name == "Init") AppController.Get.Init(); };
 		}
 		PlayerLoop.Reset();
