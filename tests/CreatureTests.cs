@@ -202,7 +202,8 @@ public class CreatureTests : GameTest
 		Assert.False(UserController.Get.CurrentUser.settings.activeAR);
 
 		string shot = "/storage/emulated/0/DCIM/PixelmonGo/Pixelmon_screenshot_0.png";
-		File.Delete(shot);
+		bool hadStorage = Directory.Exists("/storage");
+		if (File.Exists(shot)) File.Delete(shot);
 		bar.OnCameraPhotoBtnClick();
 		Assert.False(bar.ButtonBack.activeSelf);
 		bar.OnCameraScreenShotBtnClick();
@@ -212,5 +213,7 @@ public class CreatureTests : GameTest
 		Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, Path.GetFileName(shot))));
 		Assert.Equal(1, UserController.Get.ScreenShotNum);
 		Assert.Empty(PlayerLoop.Exceptions);
+		File.Delete(shot);
+		if (!hadStorage) Directory.Delete("/storage", true);
 	}
 }

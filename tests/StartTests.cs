@@ -66,7 +66,7 @@ public class StartTests : GameTest
 	public void ServerNotAnsweringAsksToRestartOkRetriesAndStatus3AsksToUpdate()
 	{
 		int port = new Uri(Environment.GetEnvironmentVariable("HTTP_PROXY")).Port;
-		string oldData = Path.Combine(Path.GetTempPath(), "ta_old_server");
+		string oldData = Path.Combine(Application.persistentDataPath, "..", "old_server");
 		Directory.CreateDirectory(oldData);
 		File.WriteAllText(Path.Combine(oldData, "server.json"),
 			File.ReadAllText(Path.Combine(DataDir, "server.json")).Replace("1.13.0", "2.0"));
