@@ -3,21 +3,16 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began, Moved, Stationary, Ended }
-
     public struct Touch
     {
         public Vector2 position { get; set; }
-        public TouchPhase phase { get; set; }
     }
 
     public static class Input
     {
         static readonly Queue<(Vector3 pos, bool pressed)> pending = new Queue<(Vector3, bool)>();
         static bool down, upEdge, downEdge;
-        static Vector3 lastPos;
         static float wantedScroll;
-        static readonly HashSet<KeyCode> keysWanted = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get; private set; }
         public static Vector2 mouseScrollDelta { get; private set; }
@@ -29,21 +24,15 @@ namespace UnityEngine
         public static void SimulateMouse(Vector3 screenPos, bool pressed) => pending.Enqueue((screenPos, pressed));
         /// <summary>A wheel turn seen by mouseScrollDelta.y during the next frame.</summary>
         public static void SimulateScroll(float delta) => wantedScroll += delta;
-        /// <summary>A key press seen by GetKeyDown during the next frame.</summary>
-        public static void SimulateKey(KeyCode key) => keysWanted.Add(key);
 
         internal static void BeginFrame()
         {
-            lastPos = mousePosition;
             bool was = down;
             if (pending.Count > 0) (mousePosition, down) = pending.Dequeue();
             downEdge = down && !was;
             upEdge = !down && was;
             mouseScrollDelta = new Vector2(0, wantedScroll);
             wantedScroll = 0;
-            keysDown.Clear();
-            keysDown.UnionWith(keysWanted);
-            keysWanted.Clear();
             location.Tick();
         }
 
@@ -51,10 +40,9 @@ namespace UnityEngine
         {
             pending.Clear();
             down = upEdge = downEdge = false;
-            mousePosition = lastPos = Vector3.zero;
+            mousePosition = Vector3.zero;
             mouseScrollDelta = Vector2.zero;
             wantedScroll = 0;
-            keysWanted.Clear(); keysDown.Clear();
             location = new LocationService();
             compass = new Compass();
         }
@@ -62,19 +50,13 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => button == 0 && downEdge;
         public static bool GetMouseButtonUp(int button) => button == 0 && upEdge;
         public static bool GetMouseButton(int button) => button == 0 && down;
-        public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
 
         public static int touchCount => down || upEdge ? 1 : 0;
         public static Touch[] touches => touchCount == 0 ? new Touch[0] : new[] { GetTouch(0) };
         public static Touch GetTouch(int index)
         {
             if (index >= touchCount) throw new System.ArgumentException("Index out of bounds.");
-            Vector2 delta = mousePosition - lastPos;
-            return new Touch
-            {
-                position = mousePosition,
-                phase = downEdge ? TouchPhase.Began : upEdge ? TouchPhase.Ended : delta != Vector2.zero ? TouchPhase.Moved : TouchPhase.Stationary
-            };
+            return new Touch { position = mousePosition };
         }
     }
 
@@ -96,7 +78,6 @@ namespace UnityEngine
         public LocationServiceStatus status { get; private set; }
         public LocationInfo lastData => status == LocationServiceStatus.Running ? fix : default;
 
-        public void Start() => Start(10f, 10f);
         public void Start(float desiredAccuracyInMeters, float updateDistanceInMeters = 10f)
         {
             if (!enabledByUser) { status = LocationServiceStatus.Failed; return; }

@@ -66,7 +66,6 @@ namespace UnityEngine
             Random.InitState(0);
             Resources.Clear();
             Physics.Reset();
-            SceneManagement.SceneManager.Reset();
         }
 
         internal static void Call(string message, bool startedOnly = true)

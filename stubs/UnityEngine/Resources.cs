@@ -14,7 +14,6 @@ namespace UnityEngine
         readonly byte[] data;
         internal TextAsset(byte[] bytes) { data = bytes; }
         public string text => Encoding.UTF8.GetString(data);
-        public override string ToString() => text;
     }
 
     public class Texture : Object

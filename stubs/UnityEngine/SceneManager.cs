@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine API): SceneManagement (LoadScene, sceneLoaded, GetActiveScene).
+// Stand-in for UnityEngine (Unity engine API): SceneManagement (LoadScene, sceneLoaded).
 using System;
 
 namespace UnityEngine.SceneManagement
@@ -12,11 +12,8 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        static string active;
         /// <summary>Raised after a LoadScene has destroyed the old scene's objects; the host builds the new scene here.</summary>
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
-
-        public static Scene GetActiveScene() => new Scene { name = active };
 
         /// <summary>Inside a frame the load happens after the frame's destroys; outside a frame at once.</summary>
         public static void LoadScene(string sceneName)
@@ -30,10 +27,7 @@ namespace UnityEngine.SceneManagement
             string name = PlayerLoop.pendingScene;
             PlayerLoop.pendingScene = null;
             foreach (GameObject go in PlayerLoop.SceneObjects()) if (go.transform.parent == null && !go.keepOnLoad) PlayerLoop.DestroyNow(go);
-            active = name;
-            sceneLoaded?.Invoke(GetActiveScene(), LoadSceneMode.Single);
+            sceneLoaded?.Invoke(new Scene { name = name }, LoadSceneMode.Single);
         }
-
-        internal static void Reset() => active = null;
     }
 }

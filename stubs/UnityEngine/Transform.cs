@@ -1,10 +1,9 @@
 // Stand-in for UnityEngine (Unity engine API): Transform and RectTransform.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
         Transform _parent;
@@ -17,7 +16,6 @@ namespace UnityEngine
         public Transform root => _parent == null ? this : _parent.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
         public int GetSiblingIndex() => _parent == null ? 0 : _parent.children.IndexOf(this);
         public bool IsChildOf(Transform t) { for (Transform p = this; p != null; p = p._parent) if (p == t) return true; return false; }
 
