@@ -47,7 +47,7 @@ public sealed class AdsController {
   }
 
   private void AdShowComplete() {
-    // _adPlace defaults to the enum's first value when it has never been set. Places not listed
+    // Places not listed
     // here grant nothing, but the ad is still counted.
     switch (_adPlace) {
       case IntegrationEventAdPlace.MAP_POINT:

@@ -35,7 +35,7 @@ namespace UnityEngine
         public static int targetFrameRate { get; set; } = -1;
         public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
 
-        /// <summary>Writes a blank PNG of the screen size (a 1x1 white image) to persistentDataPath/filename.</summary>
+        /// <summary>Writes a fixed 1x1 PNG (one half-transparent yellow pixel), not the screen, to persistentDataPath/filename.</summary>
         public static void CaptureScreenshot(string filename)
         {
             string path = Path.IsPathRooted(filename) ? filename : Path.Combine(persistentDataPath, filename);
