@@ -60,7 +60,7 @@ public class CreatureTests : GameTest
 			T(w.title, w.count, w.rarityLvl, w.health, w.damage, w.ability, w.combatPowerValue, w.healthAdd, w.damageAdd, w.abilityAdd, w.combatPowerAddValue, w.userEssential, w.needEssential));
 
 		w.OnTrainingClick();
-		Assert.False(NeedResourceWindow.IsShowWindow);
+		Assert.Null(Find<NeedResourceWindow>());
 		Assert.Equal(new[] { "x0/4", "2", "130", "26", "30", "60", "+40" }, T(w.count, w.rarityLvl, w.health, w.damage, w.userEssential, w.needEssential, w.healthAdd));
 		Assert.Equal(30, Essential);
 		Assert.Equal(0, UserArtikulController.Get.GetUserArtikulCount(1));
@@ -76,9 +76,10 @@ public class CreatureTests : GameTest
 	static string Need(PokemonInfoWindow w)
 	{
 		w.OnTrainingClick();
-		var n = NeedResourceWindow.Get;
+		var n = Find<NeedResourceWindow>();
 		string need = (n.monsContainer.activeSelf ? n.monAmount.text : "") + "/" + (n.essentialsContainer.activeSelf ? n.essentialAmount.text : "");
 		n.OnOkClick();
+		PlayerLoop.Frame();
 		return need;
 	}
 

@@ -92,10 +92,11 @@ public class MapTests : GameTest
 		Input.compass.SimulateHeading(200f);
 		PlayerLoop.Seconds(2f);
 		Assert.Equal(yaw, Yaw, 1f);
-		float distance = P.PlayerCameraController.Distance;
+		var cam = P.PlayerCameraController;
+		float distance = Vector3.Distance(cam.CameraTransform.position, cam.transform.position);
 		Input.SimulateScroll(1f);
 		PlayerLoop.Frames(2);
-		Assert.True(P.PlayerCameraController.Distance < distance);
+		Assert.True(Vector3.Distance(cam.CameraTransform.position, cam.transform.position) < distance);
 	}
 
 	[Fact]

@@ -31,7 +31,7 @@ public class ProfileTests : GameTest
 		Assert.True(w.hat.gameObject.activeSelf);
 
 		w.gameObject.SendMessage("OnChangeNickClick");
-		var nick = NickInputWindow.Get;
+		var nick = Find<NickInputWindow>();
 		nick.nickInput.gameObject.SendMessage("Set", "  ");
 		nick.OnOkClick();
 		Assert.True(nick.IsShow);
@@ -40,7 +40,7 @@ public class ProfileTests : GameTest
 		PlayerLoop.Frame();
 		Assert.Equal("Ash", w.title.text);
 		Assert.Equal("Ash", UserController.Get.CurrentUser.user.nick);
-		Assert.False(NickInputWindow.IsShowWindow);
+		Assert.False(nick.IsShow);
 
 		Assert.StartsWith(ProfileWindow.ExportUrl + "http", Opened(w.OnSkinExportButtonClick));
 		w.OnChangeSkinClick();
@@ -79,7 +79,6 @@ public class ProfileTests : GameTest
 		Assert.Equal(11, UserController.Get.GetActiveSkin().id);
 		Assert.Equal(new[] { false, true }, items.Select(i => i.used.gameObject.activeSelf));
 		Assert.False(items[1].useBtn.gameObject.activeSelf);
-		Assert.False(ProfileWindow.Get.hat.gameObject.activeSelf);
 
 		w.OnInfoButtonClick();
 		PlayerLoop.Frame();

@@ -20,7 +20,7 @@ public class StartTests : GameTest
 		Assert.Equal("14.13", AppVersion.DeployVersion);
 		int userId = SharedSettings.Get.GetValue("serverUserId", 0);
 		Assert.True(userId > 0);
-		Assert.NotNull(MonoSingleton<MapUnitsController>.Get.MyPlayer);
+		Assert.NotNull(Find<PlayerComponents>());
 		Assert.Contains("Welcome", TicketsController.Get.TicketsData);
 		Assert.False(AppController.Get.IsBlockAR);
 		Assert.False(LoadingWindow.IsShowWindow);
@@ -31,7 +31,7 @@ public class StartTests : GameTest
 		LoadingProgressEvent.GlobalSubscribe(record);
 		PlayerLoop.Reset();
 		SceneManager.LoadScene("Init");
-		Assert.Equal("Networking...", LoadingWindow.Get.message.text);
+		Assert.Contains("Networking...", Labels());
 		Until(() => MapScreen.Get.IsActive);
 		LoadingProgressEvent.GlobalUnsubscribe(record);
 		Assert.Equal(new[] { "Networking...", "Get Deploy", "Init Data", "Start Game" }, steps);
@@ -52,7 +52,7 @@ public class StartTests : GameTest
 		Assert.False(MapScreen.Get.IsActive);
 		Until(() => MapScreen.Get.IsActive);
 		Assert.Null(Find<ShopWindow>());
-		Assert.NotNull(MonoSingleton<MapUnitsController>.Get.MyPlayer);
+		Assert.NotNull(Find<PlayerComponents>());
 	}
 
 	[Fact]
