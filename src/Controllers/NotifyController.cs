@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using engine.unity;
 using UnityEngine;
 
@@ -19,7 +18,7 @@ public class UINotify : MonoBehaviour
 	}
 }
 
-/// <summary>Shows notices and keeps every notice pushed in this run.</summary>
+/// <summary>Shows notices.</summary>
 public sealed class NotifyController
 {
 	public const float ShowSeconds = 3f;
@@ -28,11 +27,8 @@ public sealed class NotifyController
 
 	public static NotifyController Get { get { return _instance ?? (_instance = new NotifyController()); } }
 
-	public readonly List<NotifyData> Notices = new List<NotifyData>();
-
 	public void Push(NotifyData data)
 	{
-		Notices.Add(data);
 		Debug.Log("[Notify] " + data.type + ": " + data.text);
 		ScreenController.Get.LoadUI("UINotify", true).GetComponent<UINotify>().Show(data);
 	}

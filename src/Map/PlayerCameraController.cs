@@ -26,11 +26,6 @@ public sealed class PlayerCameraController : MonoBehaviour
 		get { return PlayerCamera.transform; }
 	}
 
-	public float Distance
-	{
-		get { return _distance; }
-	}
-
 	void Awake()
 	{
 		if (PlayerCamera == null)

@@ -46,11 +46,6 @@ public class LoadingWindow : BaseGameWindow
 
     private static LoadingWindow _instance = null;
 
-    public static LoadingWindow Get
-    {
-        get { return _instance; }
-    }
-
     public static bool IsShowWindow
     {
         get { return _instance != null && _instance.IsShow; }

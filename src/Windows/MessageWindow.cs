@@ -24,12 +24,6 @@ public class MessageWindowParams : WindowShowParameters
     public Action cancelButtonCallback;
     public string cancelBtnText;
     public MessageWndType wndType;
-    /// <summary>A key that works as the OK button; KeyCode.None for none.</summary>
-    public KeyCode okKey;
-    /// <summary>Dispatched through WindowController when OK is pressed, unless UNUSED.</summary>
-    public WindowController.GameEvent okGameEvent;
-    /// <summary>Seconds after which the window hides by itself; 0 or less keeps it.</summary>
-    public int hideDelay;
 
     public MessageWindowParams(string text_, string title_, string imagePath_, Action okCallback_, string okText_,
         Action cancelCallback_, string cancelText_, MessageWndType wndType_, KeyCode okKey_ = KeyCode.None,
@@ -43,9 +37,6 @@ public class MessageWindowParams : WindowShowParameters
         cancelButtonCallback = cancelCallback_;
         cancelBtnText = cancelText_;
         wndType = wndType_;
-        okKey = okKey_;
-        okGameEvent = okGameEvent_;
-        hideDelay = hideDelay_;
     }
 }
 
@@ -114,34 +105,12 @@ public class MessageWindow : BaseGameWindow
         NGUITools.SetActive(cancelBtn.gameObject, confirm);
         NGUITools.SetActive(cancelBtnLabel.gameObject, confirm);
         NGUITools.SetActive(closeBtn.gameObject, _prms.wndType == MessageWindowParams.MessageWndType.MESSAGE_ONLY_TYPE_CLOSE);
-
-        if (_prms.hideDelay > 0)
-        {
-            Invoke("HideByTime", _prms.hideDelay);
-        }
     }
 
     public override void OnHide()
     {
         _instance = null;
         base.OnHide();
-    }
-
-    protected override void Update()
-    {
-        base.Update();
-        if (_prms != null && _prms.okKey != KeyCode.None && Input.GetKeyDown(_prms.okKey))
-        {
-            OnOkClick();
-        }
-    }
-
-    private void HideByTime()
-    {
-        if (IsShow)
-        {
-            Hide();
-        }
     }
 
     /// <summary>
@@ -154,10 +123,6 @@ public class MessageWindow : BaseGameWindow
         if (prms.wndType != MessageWindowParams.MessageWndType.CANNOT_BE_CLOSED)
         {
             Hide();
-        }
-        if (prms.okGameEvent != WindowController.GameEvent.UNUSED)
-        {
-            WindowController.Get.DispatchEvent(prms.okGameEvent);
         }
         if (prms.okBtnCallback != null)
         {

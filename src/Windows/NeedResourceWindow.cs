@@ -35,16 +35,6 @@ public class NeedResourceWindow : BaseGameWindow
 
     private static NeedResourceWindow _instance = null;
 
-    public static NeedResourceWindow Get
-    {
-        get { return _instance; }
-    }
-
-    public static bool IsShowWindow
-    {
-        get { return _instance != null && _instance.IsShow; }
-    }
-
     public static void Show(NeedResourceWindowParams showParams)
     {
         if (_instance != null)

@@ -14,16 +14,6 @@ public class NickInputWindow : BaseGameWindow
 
     private static NickInputWindow _instance = null;
 
-    public static NickInputWindow Get
-    {
-        get { return _instance; }
-    }
-
-    public static bool IsShowWindow
-    {
-        get { return _instance != null && _instance.IsShow; }
-    }
-
     public static void Show(NickInputWindowParams showParams)
     {
         if (_instance != null)

@@ -11,13 +11,11 @@ public class DeckWindowParams : WindowShowParameters
         FIGHT,
     }
 
-    public DeckWndType type;
     /// <summary>Runs after each change of the deck.</summary>
     public Action callback;
 
     public DeckWindowParams(DeckWndType type_, Action callback_)
     {
-        type = type_;
         callback = callback_;
     }
 }

@@ -47,33 +47,31 @@ namespace engine.unity
     }
 
     /// <summary>
-    /// Handler list with "once" entries that drop out after their first call.
+    /// Handler list of the loaded scene.
     /// </summary>
     internal sealed class SceneHandlers<T> where T : Delegate
     {
-        private readonly List<KeyValuePair<T, bool>> _list = new List<KeyValuePair<T, bool>>();
+        private readonly List<T> _list = new List<T>();
 
         public SceneHandlers()
         {
             DependScene.Register(_list.Clear);
         }
 
-        public void Add(T handler, bool once)
+        public void Add(T handler)
         {
             DependScene.EnsureMarker();
-            _list.Add(new KeyValuePair<T, bool>(handler, once));
+            _list.Add(handler);
         }
 
         public void Remove(T handler)
         {
-            _list.RemoveAll(p => p.Key.Equals(handler));
+            _list.RemoveAll(h => h.Equals(handler));
         }
 
         public List<T> Take()
         {
-            var result = _list.ConvertAll(p => p.Key);
-            _list.RemoveAll(p => p.Value);
-            return result;
+            return new List<T>(_list);
         }
     }
 
@@ -86,7 +84,7 @@ namespace engine.unity
 
         public static void GlobalSubscribe(Action handler, bool once = false)
         {
-            _handlers.Add(handler, once);
+            _handlers.Add(handler);
         }
 
         public static void GlobalUnsubscribe(Action handler)
@@ -112,7 +110,7 @@ namespace engine.unity
 
         public static void GlobalSubscribe(Action<TArgs> handler, bool once = false)
         {
-            _handlers.Add(handler, once);
+            _handlers.Add(handler);
         }
 
         public static void GlobalUnsubscribe(Action<TArgs> handler)
