@@ -136,10 +136,8 @@ public sealed class GPSKalmanFilter {
 	}
 
 	private float GetDiffInMeters(LocationInfo locationInfo) {
-		// Both axes use the same metres-per-degree factor, so east-west distance is overstated
-		// away from the equator; this value is only passed to the callback.
 		float diffLatitude = (float)(Math.Abs(locationInfo.latitude - _oldLatitude) * DEG_TO_METER);
-		float diffLongitude = (float)(Math.Abs(locationInfo.longitude - _oldLongitude) * DEG_TO_METER);
+		float diffLongitude = (float)(Math.Abs(locationInfo.longitude - _oldLongitude) * DEG_TO_METER * Math.Cos(locationInfo.latitude * 0.017453292f));
 
 		return Mathf.Sqrt(diffLatitude * diffLatitude + diffLongitude * diffLongitude);
 	}

@@ -22,18 +22,18 @@ public class MapTests : GameTest
 	static Vector3 Pos => P.transform.position;
 	static float Yaw => P.PlayerCameraController.CameraTransform.eulerAngles.y;
 
-	/// <summary>A fix <paramref name="north"/> metres north of the start, then <paramref name="wait"/> seconds.</summary>
-	static void Fix(double north, float wait = 0f)
+	/// <summary>A fix <paramref name="north"/> (or, when <paramref name="east"/>, east) metres from the start, then <paramref name="wait"/> seconds.</summary>
+	static void Fix(double north, float wait = 0f, bool east = false)
 	{
-		Input.location.SimulateFix(Lat + north * M, Lon, 5f);
+		Input.location.SimulateFix(east ? Lat : Lat + north * M, east ? Lon + north * M / System.Math.Cos(Lat * System.Math.PI / 180) : Lon, 5f);
 		PlayerLoop.Frame();
 		PlayerLoop.Seconds(wait);
 	}
 
-	static int Walk(int steps, double metres, float seconds, double from = 0)
+	static int Walk(int steps, double metres, float seconds, double from = 0, bool east = false)
 	{
 		int before = UserController.Get.CurrentUser.stats.metersWalked;
-		for (int i = 1; i <= steps; i++) Fix(from + i * metres, seconds);
+		for (int i = 1; i <= steps; i++) Fix(from + i * metres, seconds, east);
 		return UserController.Get.CurrentUser.stats.metersWalked - before;
 	}
 
@@ -239,6 +239,35 @@ public class MapTests : GameTest
 		Assert.Equal(0, Walk(15, 7, 3.5f, 108));
 		Assert.Equal(100, Walk(29, 7, 1f, 213));
 		Assert.Equal(events + 1, Walked.Events);
+	}
+
+	[Fact]
+	public void StepsEastAreCreditedLikeStepsNorth()
+	{
+		Fix(0, 1f);
+		Assert.Equal(100, Walk(25, 5, 1f, 0, true));
+	}
+
+	[Fact]
+	public void AnOpenWindowKeepsTheStickAndDragsOffTheMap()
+	{
+		Fix(0, 1f);
+		UserArtikulController.Get.AddUserArtikulByArtikulId(ArtikulController.Get.GetAstralTwinConsumableData().id, 1);
+		AstralTwinController.Get.StartAstralTwin();
+		var stick = new Vector3(Screen.height * 0.18f, Screen.height * 0.18f);
+		var pos = Pos;
+		ShopWindow.Show();
+		PlayerLoop.Frames(2);
+		Press(stick, stick + new Vector3(0, 200));
+		Press(new Vector3(800, 1200), new Vector3(300, 1200));
+		Assert.Equal(pos, Pos);
+		Assert.True(D.autoRotate);
+		ShopWindow.Get.Hide();
+		PlayerLoop.Frames(2);
+		Press(stick, stick + new Vector3(0, 200));
+		Press(new Vector3(800, 1200), new Vector3(300, 1200));
+		Assert.NotEqual(pos, Pos);
+		Assert.False(D.autoRotate);
 	}
 
 	[Fact]

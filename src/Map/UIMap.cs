@@ -96,7 +96,7 @@ public sealed class UIJoystick : MonoBehaviour
 	void Update()
 	{
 		if (Input.GetMouseButtonDown(0))
-			_isHeld = CheckMousePositionInJoystickArea(Input.mousePosition);
+			_isHeld = WindowController.Get.ActiveWindow == null && CheckMousePositionInJoystickArea(Input.mousePosition);
 		if (!Input.GetMouseButton(0))
 			_isHeld = false;
 

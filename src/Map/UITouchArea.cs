@@ -1,4 +1,5 @@
 using engine.input;
+using engine.unity;
 using UnityEngine;
 
 /// <summary>
@@ -33,8 +34,9 @@ public sealed class UITouchArea : MonoBehaviour
 		if (Input.GetMouseButtonDown(0))
 		{
 			_lastPosition = position;
-			// A press on the joystick steers the player, not the camera.
-			_isDrag = UIMap.Get == null || !UIMap.Get.joystickController.CheckMousePositionInJoystickArea(position);
+			// A press on a window or on the joystick does not turn the camera.
+			_isDrag = WindowController.Get.ActiveWindow == null
+				&& (UIMap.Get == null || !UIMap.Get.joystickController.CheckMousePositionInJoystickArea(position));
 		}
 
 		bool isDragging = _isDrag && Input.GetMouseButton(0);
