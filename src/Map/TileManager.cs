@@ -81,6 +81,7 @@ public sealed class TileManager
 	private GameObject LoadTile(string key, int x, int y)
 	{
 		GameObject tile = new GameObject("Tile_" + key);
+		tile.tag = "osm.tile";
 		tile.layer = LayerMask.NameToLayer("Quad");
 		tile.transform.SetParent(_root, false);
 		tile.transform.position = new Vector3((x + 0.5f) * TileSize, 0f, (y + 0.5f) * TileSize);
