@@ -18,11 +18,12 @@ namespace UI.Windows.PokemonEvolution
 
 /// <summary>
 /// Fills the evolution window from its params: the evolved creature is shown at the level the
-/// user's creature has now.
+/// user's creature has now, or at its own top level when it has fewer levels.
 /// </summary>
 public partial class PokemonEvolutionWindow
 {
     private PixelmonLevelData _fromLevel;
+    private PixelmonLevelData _toLevel;
 
     private void InitFromPokemonParameters()
     {
@@ -36,23 +37,24 @@ public partial class PokemonEvolutionWindow
     private void InitToPokemonParameters()
     {
         PixelMonData mon = PixelMonStorageData.Get.GetObjectByKey(_prms.toPokemonId);
-        InitPokemon(mon, _fromLevel, pokemonTitleLabel, pokemonRarityTitleLabel, pokemonRarityLevelLabel,
+        int level = _fromLevel.level;
+        while ((_toLevel = UserPixelmonController.Get.GetPixelmonLevelByLevel(mon.id, level)) == null && level > 1) level--;
+        InitPokemon(mon, _toLevel, pokemonTitleLabel, pokemonRarityTitleLabel, pokemonRarityLevelLabel,
             pokemonRariryCubeSprite, pokemonTexture, pokemonElementSprite);
     }
 
     private void InitEvolutionPokemonParameters()
     {
-        PixelmonLevelData evolved = UserPixelmonController.Get.GetPixelmonLevelByLevel(_prms.toPokemonId, _fromLevel.level);
         pokemonHealthParamTitleLabel.text = LocalizationManager.GetTranslate("window.evolution.health");
         pokemonHealthParamCurrValueLabel.text = _fromLevel.hp.ToString();
-        pokemonHealthParamEvolValueLabel.text = evolved.hp.ToString();
+        pokemonHealthParamEvolValueLabel.text = _toLevel.hp.ToString();
         pokemonDamageParamTitleLabel.text = LocalizationManager.GetTranslate("window.evolution.damage");
         pokemonDamageParamCurrValueLabel.text = _fromLevel.damage.ToString();
-        pokemonDamageParamEvolValueLabel.text = evolved.damage.ToString();
+        pokemonDamageParamEvolValueLabel.text = _toLevel.damage.ToString();
         pokemonAbilityParamSprite.spriteName = "icon_ability_" + ArtikulController.Get.GetPixelmonElementTypeByID(_prms.toPokemonId);
         pokemonAbilityParamTitleLabel.text = LocalizationManager.GetTranslate("window.evolution.ability");
         pokemonAbilityParamCurrValueLabel.text = _fromLevel.abilityDamage.ToString();
-        pokemonAbilityParamEvolValueLabel.text = evolved.abilityDamage.ToString();
+        pokemonAbilityParamEvolValueLabel.text = _toLevel.abilityDamage.ToString();
     }
 
     private void InitEvolutionButton()
