@@ -100,12 +100,14 @@ static class Program
 	}
 
 	/// <summary>
-	/// Unity's SendMessage to the first active GameObject with that name or path suffix.
+	/// Unity's SendMessage to the first (or with name#n the n-th) active GameObject with that name or path suffix.
 	/// </summary>
 	static void Send(string name, string methodName, string[] args)
 	{
+		var nameAndN = name.Split('#');
 		var go = UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject)
-			.FirstOrDefault(g => g.activeInHierarchy && (g.name == name || PathOf(g.transform).EndsWith("/" + name)));
+			.Where(g => g.activeInHierarchy && (g.name == nameAndN[0] || PathOf(g.transform).EndsWith("/" + nameAndN[0])))
+			.Skip(nameAndN.Length > 1 ? int.Parse(nameAndN[1]) - 1 : 0).FirstOrDefault();
 		if (go == null)
 		{
 			Console.WriteLine("no active object " + name);
