@@ -50,7 +50,7 @@ public sealed class BannerController {
   }
 
   /// <summary>
-  /// Remembers the place, whose reward AdShowComplete applies, and shows a due banner.
+  /// Remembers the place, whose reward AdShowComplete applies, and shows a due banner, if any.
   /// </summary>
   public void ShowAd(IntegrationEventAdPlace adPlace) {
     _adPlace = adPlace;
@@ -90,9 +90,10 @@ public sealed class BannerController {
   }
 
   private void AdShow() {
-    // Random.Range(0, 0) returns 0, so an empty list makes the indexer throw; call HasBannerToShow
-    // first.
     var banners = HasBannerToShow();
+    if (banners.Count == 0) {
+      return;
+    }
     BannerData banner = banners[UnityEngine.Random.Range(0, banners.Count)];
     BannerWindow.Show(new BannerWindowParams(banner));
   }

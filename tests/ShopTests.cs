@@ -158,29 +158,23 @@ public class ShopTests : GameTest
 		Assert.True(header.enabled);
 	}
 
+	static void Restart()
+	{
+		AppController.Get.ReloadApp();
+		Until(() => MapScreen.Get.IsActive);
+		PlayerLoop.Frames(3);
+	}
+
 	[Fact]
-	public void BannersCycleTheirIntervalsLoadFromTheServerAndCountViews()
+	public void BannersOfTheDataCountStartsAcrossRestartsLoadFromTheServerAndCountViews()
 	{
 		if (_recorder == null) IntegrationsManager.Get.Add(_recorder = new Recorder());
-		_recorder.Sent.Clear();
 		var banners = BannerController.Get;
-		banners.Banners.Clear();
-		var banner = new BannerData { iconName = "banner.png", serverPath = "http://server.game.example/images", showInterval = 2,
-			bannerPoint = BannerPoint.ON_START_GAME, navigateUrl = "http://example.com/promo", ts = 7 };
-		banners.AddBannerData(banner);
-		banners.AddBannerData(new BannerData { iconName = "none.png", serverPath = banner.serverPath, showInterval = 1 });
-		banners.IncInterval();
-		Assert.Empty(banners.HasBannerToShow(BannerPoint.ON_START_GAME));
-		banners.ShowFirstBanner();
-		Assert.Null(BannerWindow.Get);
-		banners.IncInterval();
-		Assert.Equal(new[] { banner }, banners.HasBannerToShow(BannerPoint.ON_START_GAME));
-		banners.IncInterval();
-		Assert.Equal(1, banner.currInterval);
-		banners.IncInterval();
-
-		banners.ShowFirstBanner();
-		PlayerLoop.Frames(3);
+		// Both data banners come due every second start; the first start counted 1.
+		banners.ShowAd(IntegrationEventAdPlace.COMMON);
+		Assert.False(BannerWindow.IsShowWindow);
+		_recorder.Sent.Clear();
+		Restart();
 		var window = BannerWindow.Get;
 		Assert.True(window.BannerTexture.gameObject.activeSelf);
 		Assert.False(window.animation.activeSelf);
@@ -197,10 +191,14 @@ public class ShopTests : GameTest
 
 		// An image the server lacks: the first load and two retries, then the loading animation stays.
 		_recorder.Sent.Clear();
+		banners.HasBannerToShow()[0].iconName = "none.png";
 		banners.ShowAd(IntegrationEventAdPlace.COMMON);
 		PlayerLoop.Frames(10);
 		Assert.Equal(new[] { IntegrationEventType.BANNER_SHOW, IntegrationEventType.BANNER_SHOW, IntegrationEventType.BANNER_SHOW }, _recorder.Sent);
 		Assert.False(BannerWindow.Get.BannerTexture.gameObject.activeSelf);
 		Assert.True(BannerWindow.Get.animation.activeSelf);
+
+		Restart();
+		Assert.False(BannerWindow.IsShowWindow);
 	}
 }

@@ -16,7 +16,10 @@ public sealed class InitController
 		InitScreen.Get.GetDeployVersion();
 	}
 
-	/// <summary>The data is loaded: loads the user, hides the loading window and shows the map.</summary>
+	/// <summary>
+	/// The data is loaded: loads the user, hides the loading window, shows the map, counts the start
+	/// for the banners (the counters kept in the user's settings) and shows a due start banner.
+	/// </summary>
 	public void OnInitDataComplete()
 	{
 		UserController.Get.Load();
@@ -24,5 +27,15 @@ public sealed class InitController
 		// The tutorial hint is shown in a later frame, once the map's input processes have started.
 		OperationsManager.Get.Add(TutorialController.Get.ShowCurrentStep);
 		MapScreen.Get.Show();
+		var banners = BannerController.Get.Banners;
+		var settings = UserController.Get.CurrentUser.settings;
+		for (int i = 0; i < banners.Count && i < settings.bannerIntervals.Count; i++)
+		{
+			banners[i].currInterval = settings.bannerIntervals[i];
+		}
+		BannerController.Get.IncInterval();
+		settings.bannerIntervals = banners.ConvertAll(b => b.currInterval);
+		UserController.Get.Save();
+		BannerController.Get.ShowFirstBanner();
 	}
 }

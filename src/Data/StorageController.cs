@@ -99,6 +99,8 @@ namespace engine.data
 			ChestBuyStorageData.Get.Fill(scheme.chestSpawns);
 			LeagueStorageData.Get.Fill(scheme.leagues);
 			MiniGameStorageData.Get.Fill(scheme.miniGames);
+			BannerController.Get.Banners.Clear();
+			scheme.banners?.ForEach(BannerController.Get.AddBannerData);
 		}
 
 		private void Dispatch(StatusEvent status)

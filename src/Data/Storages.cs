@@ -145,4 +145,5 @@ public class DataScheme
 	public List<ChestSpawnData> chestSpawns;
 	public List<LeagueData> leagues;
 	public List<MiniGameData> miniGames;
+	public List<BannerData> banners;
 }

@@ -39,6 +39,10 @@ public class UserSettings
 	public int slotArtikulId;
 	public int pickStrikes;
 	public int tutorialStep;
+	/// <summary>
+	/// The banners' interval counters (BannerData.currInterval), in the data's order.
+	/// </summary>
+	public List<int> bannerIntervals = new List<int>();
 }
 
 /// <summary>The user's record of one artikul; Id numbers the user's records.</summary>
