@@ -178,8 +178,14 @@ public class ProfileTests : GameTest
 		Assert.False(FarmWindow.IsShowWindow);
 
 		IncubatorWindow.Show();
+		Assert.IsType<IncubatorWindow>(WindowController.Get.ActiveWindow);
 		IncubatorWindow.Get.OnActionButtonClick();
 		Assert.True(IncubatorActionWindow.IsShowWindow);
+		// The fader, behind the first of two windows that need it, goes after the last.
+		IncubatorWindow.HideWindow();
+		Assert.True(FaderWindow.IsShowWindow);
+		IncubatorActionWindow.HideWindow();
+		Assert.False(FaderWindow.IsShowWindow);
 		InventoryWindow.Show();
 		InventoryWindow.Get.OnShopButtonClick();
 		Assert.True(ShopWindow.IsShowWindow);

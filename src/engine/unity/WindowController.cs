@@ -5,8 +5,9 @@ using engine.events;
 namespace engine.unity
 {
     /// <summary>
-    /// Keeps the shown windows in show order (the last one is active) and announces the first shown
-    /// and the last hidden window; also relays game events (GameEvent) to their listeners.
+    /// Keeps the shown windows in show order (the last one is active), keeps FaderWindow behind the
+    /// windows that need it, and announces the first shown and the last hidden window; also relays
+    /// game events (GameEvent) to their listeners.
     /// </summary>
     public sealed class WindowController
     {
@@ -64,9 +65,16 @@ namespace engine.unity
             }
         }
 
+        /// <summary>
+        /// A window that needs the fader brings FaderWindow up first, so the fader lies behind it.
+        /// </summary>
         internal void Add(BaseWindow window)
         {
             Prune();
+            if (window.Params.needFader && !(window is FaderWindow))
+            {
+                FaderWindow.Show();
+            }
             _windows.Add(window);
             if (_windows.Count == 1)
             {
@@ -74,12 +82,21 @@ namespace engine.unity
             }
         }
 
+        /// <summary>
+        /// When the last window that needs the fader hides, FaderWindow hides too (and its own
+        /// Remove announces the last hidden window).
+        /// </summary>
         internal void Remove(BaseWindow window)
         {
             if (_windows.Remove(window))
             {
                 Prune();
-                if (_windows.Count == 0)
+                if (window.Params.needFader && FaderWindow.IsShowWindow
+                    && !_windows.Exists(w => w.Params.needFader && !(w is FaderWindow)))
+                {
+                    FaderWindow.HideWindow();
+                }
+                else if (_windows.Count == 0)
                 {
                     _events.Dispatch(EventType.HIDE_LAST_WINDOW);
                 }
