@@ -14,17 +14,29 @@ public class CreatureTests : GameTest
 
 	static int Essential => UserController.Get.GetUserMoney(MoneyType.ESSENTIAL);
 
-	/// <summary>As the host does: the mining UI loaded, then OnShow with the game given by id.</summary>
+	/// <summary>Mining opened by a tap on the gold bar placed on the map, with its game or the one given.</summary>
 	static UIGoldBar Mining(MiniGameData game = null)
 	{
-		ScreenController.Get.LoadUI("UIGoldBar", true).SendMessage("OnShow", new UIGoldBarParameters { miniGame = game ?? new MiniGameData { id = 1 } });
+		TapPoint<GoldBarPoint>(p => p.miniGame = game ?? p.miniGame);
 		return UIGoldBar.Get;
 	}
 
-	/// <summary>Nothing in the game hides the mining UI (its screen is not in the code), so its map changes are undone here.</summary>
+	/// <summary>Leaves mining by its "to map" button, which brings the map's points back for the next test.</summary>
 	public override void Dispose()
 	{
-		if (UIGoldBar.Get != null) UIGoldBar.Get.OnHide();
+		if (UIGoldBar.Get != null) UIGoldBar.Get.OnToMapBtn();
+	}
+
+	[Fact]
+	public void ACreatureTappedOnTheMapIsCaughtWithTheEssentialOfTheData()
+	{
+		int essential = Essential, count = 0;
+		var mon = TapPoint<PixelMonPoint>(p => count = UserArtikulController.Get.GetUserArtikulCount(p.pixelMonData.id));
+		Assert.Equal("+5", CatchResultWindow.Get.essentialCount.text);
+		Assert.Equal(essential + 5, Essential);
+		Assert.Equal(count + 1, UserArtikulController.Get.GetUserArtikulCount(mon.pixelMonData.id));
+		Assert.True(mon == null);
+		Assert.Empty(PlayerLoop.Exceptions);
 	}
 
 	[Fact]
@@ -116,9 +128,10 @@ public class CreatureTests : GameTest
 	}
 
 	[Fact]
-	public void MiningStrikesEveryCubeThenShowsTheWinAndTheDrops()
+	public void MiningAGoldBarFromTheMapStrikesEveryCubeShowsTheWinAndGoesBackToTheMap()
 	{
 		var bar = Mining();
+		Assert.True(MiningScreen.Get.IsActive);
 		Assert.Equal("3", bar.pickText.text);
 		Assert.False(bar.ButtonNoPick.activeSelf);
 		int essential = Essential;
@@ -131,10 +144,14 @@ public class CreatureTests : GameTest
 		Assert.Equal("+1", w.results[0].count.text);
 		Assert.Equal("+9", w.results2[0].count.text);
 		Assert.Equal(essential + 9, Essential);
-		Assert.Equal(1 + 3 - 2, UserPickController.Get.GetCommonPickCount);
+		Assert.Equal(1 + 3 - 1, UserPickController.Get.GetCommonPickCount);
 		w.OnCompleteClick();
 		Assert.False(GoldBarResultWindow.IsShowWindow);
-		Assert.True(MapScreen.Get.IsActive);
+		Assert.True(MapScreen.Get.IsActive && UIMap.Get.gameObject.activeInHierarchy);
+		Assert.Null(Find<GoldBarPoint>());
+		SearchEnemyWindow.Show();
+		PlayerLoop.Seconds(8f);
+		Assert.True(FightWindow.IsShowWindow);
 		Assert.Empty(PlayerLoop.Exceptions);
 	}
 

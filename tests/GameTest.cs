@@ -74,6 +74,21 @@ public abstract class GameTest : IDisposable
 		PlayerLoop.Frames(2);
 	}
 
+	/// <summary>
+	/// A GPS fix loads the map around the player; then a tap on the first point of type T it placed
+	/// (<paramref name="before"/> sees the point first).
+	/// </summary>
+	protected static T TapPoint<T>(Action<T> before = null) where T : MapGamePoint
+	{
+		Input.location.SimulateFix(55.75, 37.61, 5f);
+		PlayerLoop.Seconds(1f);
+		T point = Find<T>();
+		before?.Invoke(point);
+		Vector3 at = engine.unity.MonoSingleton<MapUnitsController>.Get.MyPlayer.GetComponent<PlayerComponents>().PlayerCameraController.PlayerCamera.WorldToScreenPoint(point.transform.position);
+		Tap(at.x, at.y);
+		return point;
+	}
+
 	static string FindData()
 	{
 		for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)

@@ -149,14 +149,10 @@ public class MapTests : GameTest
 		Assert.Equal(at, marker.transform.position);
 		ShopWindow.Get.Hide();
 		PlayerLoop.Frames(2);
-		var mon = new GameObject("Mon").AddComponent<PixelMonPoint>();
-		mon.pixelMonData = ArtikulController.Get.GetPixelMonDataByArtikulId(1);
-		mon.transform.position = Pos + new Vector3(-4, 0, 2);
-		PlayerLoop.Frame();
-		other = ScreenOf(mon.transform.position);
-		Tap(other.x, other.y);
-		Assert.True(CatchScreen.Get.IsActive);
+		var trainer = TapPoint<TrainerPoint>();
+		Assert.Equal(trainer.TrainerMons, FightWindow.Get.team2cells.Select(c => c.PixelMonData.pixelMon));
 		Assert.Equal(at, marker.transform.position);
+		Assert.Empty(PlayerLoop.Exceptions);
 	}
 
 	[Fact]
@@ -203,8 +199,7 @@ public class MapTests : GameTest
 		Assert.InRange(int.Parse(SearchEnemyWindow.Get.timer.text), 3, 5);
 		PlayerLoop.Seconds(2.9f);
 		Assert.True(SearchEnemyWindow.IsShowWindow);
-		PlayerLoop.Seconds(3f);
-		Assert.False(SearchEnemyWindow.IsShowWindow);
+		Until(() => !SearchEnemyWindow.IsShowWindow);
 		Assert.Single(Object.FindObjectsOfType<EnemyPortal>());
 		PlayerLoop.Seconds(EnemyPortal.OpenTime + 0.1f);
 		FightWindow.Get.Hide();

@@ -17,6 +17,8 @@ public sealed class SettingsController
 	public int BankBonusForADS { get { return Data.bankBonusForADS; } }
 	public int CommonBonusForADS { get { return Data.commonBonusForADS; } }
 	public int CubesCntForAds { get { return Data.cubesCntForAds; } }
+	/// <summary>Essential given with each creature caught on the map.</summary>
+	public int CatchEssential { get { return Data.catchEssential; } }
 
 	/// <summary>Number of creatures in the game.</summary>
 	public int PixelmonsCnt { get { return PixelMonStorageData.Get.Data.Count; } }

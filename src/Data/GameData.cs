@@ -169,6 +169,7 @@ public class SettingsData
 	public int bankBonusForADS;
 	public int commonBonusForADS;
 	public int cubesCntForAds;
+	public int catchEssential;
 	public int startBonusId;
 	public string startNick;
 	public bool useTutorial;

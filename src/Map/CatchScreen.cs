@@ -38,16 +38,19 @@ public class CatchScreen : BaseGameScreen
 	}
 
 	/// <summary>
-	/// The user gets one copy of the creature (its artikul id is its id) and the point leaves the map.
+	/// The user gets one copy of the creature (its artikul id is its id) and the catch's essential,
+	/// and the point leaves the map.
 	/// </summary>
 	private void Catch()
 	{
 		int pokemonId = _point.pixelMonData.id;
+		int essential = SettingsController.Get.CatchEssential;
 		UserArtikulController.Get.AddUserArtikulByArtikulId(pokemonId, 1);
+		UserController.Get.AddMoney(MoneyType.ESSENTIAL, essential);
 		UserController.Get.AddPokemonCaught();
 		_point.DestroyMapGamePoint();
 		_point = null;
 
-		CatchResultWindow.Show(new CatchResultWindowParameters { PokemonId = pokemonId });
+		CatchResultWindow.Show(new CatchResultWindowParameters { PokemonId = pokemonId, essentialCount = essential });
 	}
 }

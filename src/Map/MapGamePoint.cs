@@ -66,3 +66,21 @@ public class TrainerPoint : MapGamePoint
 		FightWindow.Show(new FightWindowParams(null, this, null, 0));
 	}
 }
+
+/// <summary>
+/// A gold bar on the map; a tap starts mining it.
+/// </summary>
+public class GoldBarPoint : MapGamePoint
+{
+	public MiniGameData miniGame;
+
+	protected override string LayerName
+	{
+		get { return "Pokemon"; }
+	}
+
+	public override void OnClickPointProcess()
+	{
+		MiningScreen.Get.Show(miniGame, this);
+	}
+}

@@ -5,8 +5,8 @@ using ActionStreetMap.Core;
 using UnityEngine;
 
 /// <summary>
-/// Keeps the 3x3 tiles around the player loaded. A tile is a ground quad on the Quad layer that map
-/// taps hit; its geo bounds are written to the tile cache.
+/// Keeps the 3x3 tiles around the player loaded, and has map points spawned on each load. A tile is
+/// a ground quad on the Quad layer that map taps hit; its geo bounds are written to the tile cache.
 /// </summary>
 public sealed class TileManager
 {
@@ -61,6 +61,7 @@ public sealed class TileManager
 		}
 
 		ChangeMapLoadingStateEvent.GlobalDispatch(new ChangeMapLoadingStateEventArgs(false));
+		MapPointSpawnController.Get.SpawnMobs(new Vector3(position.X, 0f, position.Y));
 	}
 
 	private bool IsNear(string key)

@@ -30,13 +30,6 @@ public class GoldBarData
 /// </summary>
 public class UIGoldBarParameters
 {
-    private MiniGameData _miniGame;
-
-    /// <summary>A game given by id alone (as the host's JSON may give it) is the deploy data's game of that id.</summary>
-    public MiniGameData miniGame
-    {
-        get { return _miniGame; }
-        set { _miniGame = value != null && value.prefab == null ? MiniGameStorageData.Get.GetObjectByKey(value.id) : value; }
-    }
+    public MiniGameData miniGame;
     public MapGamePoint mgp;
 }

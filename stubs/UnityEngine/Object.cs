@@ -221,6 +221,8 @@ namespace UnityEngine
         internal readonly IEnumerator root;
         internal object waitFor;
         internal float resumeAt;
+        /// <summary>The frame of the last yield: `yield return null` resumes in a later frame, as in Unity.</summary>
+        internal int yieldFrame;
         internal bool done;
         internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; root = routine; stack.Push(routine); }
         internal void Stop() { done = true; stack.Clear(); }

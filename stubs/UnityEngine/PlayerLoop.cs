@@ -227,7 +227,7 @@ namespace UnityEngine
                     WaitForEndOfFrame => endOfFrame,
                     WaitForSeconds => !endOfFrame && Time.time + 1e-4f >= co.resumeAt,
                     Coroutine child => child.done,
-                    _ => !endOfFrame
+                    _ => !endOfFrame && Time.frameCount > co.yieldFrame
                 };
                 if (ready) Advance(co);
             }
@@ -249,6 +249,7 @@ namespace UnityEngine
                 object cur = top.Current;
                 if (cur is IEnumerator nested) { co.stack.Push(nested); continue; }
                 co.waitFor = cur;
+                co.yieldFrame = Time.frameCount;
                 if (cur is WaitForSeconds ws) co.resumeAt = Time.time + ws.seconds;
                 return;
             }

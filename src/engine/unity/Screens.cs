@@ -14,7 +14,8 @@ namespace engine.unity
         InitScreen = 100,
         CatchScreen = 101,
         PersScreen = 102,
-        KillCamScreen = 103
+        KillCamScreen = 103,
+        MiningScreen = 104
     }
 
     [AttributeUsage(AttributeTargets.Class)]
