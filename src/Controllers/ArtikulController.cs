@@ -1,6 +1,8 @@
 using engine.data;
 
-/// <summary>Lookups in the artikul data and the data tied to artikuls.</summary>
+/// <summary>
+/// Lookups in the artikul data and the data tied to artikuls.
+/// </summary>
 public sealed class ArtikulController
 {
 	private static ArtikulController _instance;
@@ -12,7 +14,9 @@ public sealed class ArtikulController
 		return ArtikulStorageData.Get.GetObjectByKey(artikulId);
 	}
 
-	/// <summary>A creature's id is its artikul id.</summary>
+	/// <summary>
+	/// A creature's id is its artikul id.
+	/// </summary>
 	public PixelMonData GetPixelMonDataByArtikulId(int artikulId)
 	{
 		return PixelMonStorageData.Get.GetObjectByKey(artikulId);
@@ -28,7 +32,9 @@ public sealed class ArtikulController
 		return GetElementData(PixelMonStorageData.Get.GetObjectByKey(pixelmonId).elementTypeDataID).elementType;
 	}
 
-	/// <summary>The catch cube (the first of the data).</summary>
+	/// <summary>
+	/// The catch cube (the first of the data).
+	/// </summary>
 	public CubeData GetCubeData()
 	{
 		return CubeStorageData.Get.GetValues()[0];

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 
-/// <summary>Gem packs sold through the store; gems are added only when the store answers paid.</summary>
+/// <summary>
+/// Gem packs sold through the store; gems are added only when the store answers paid.
+/// </summary>
 public sealed class BankController
 {
 	private static BankController _instance;
@@ -14,7 +16,9 @@ public sealed class BankController
 		UM_InAppPurchaseManager.OnPurchaseFlowFinishedAction += OnPurchaseFinished;
 	}
 
-	/// <summary>The bank shows its positions in one block.</summary>
+	/// <summary>
+	/// The bank shows its positions in one block.
+	/// </summary>
 	public int BlockAmount { get { return Positions.Count > 0 ? 1 : 0; } }
 
 	public List<BankData> GetBankPositions()

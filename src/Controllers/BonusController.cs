@@ -1,13 +1,17 @@
 using engine.data;
 
-/// <summary>Rolls bonuses of the data into results.</summary>
+/// <summary>
+/// Rolls bonuses of the data into results.
+/// </summary>
 public sealed class BonusController
 {
 	private static BonusController _instance;
 
 	public static BonusController Get { get { return _instance ?? (_instance = new BonusController()); } }
 
-	/// <summary>Rolls bonus bonusId; an unknown id gives an empty result. Nothing is given until Apply.</summary>
+	/// <summary>
+	/// Rolls bonus bonusId; an unknown id gives an empty result. Nothing is given until Apply.
+	/// </summary>
 	public BonusResult ProcessBonus(int bonusId)
 	{
 		var result = new BonusResult();

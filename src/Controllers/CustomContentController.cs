@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using engine.data;
 
-/// <summary>Content switches of the data: the custom cube art, the hidden cap and hidden creatures.</summary>
+/// <summary>
+/// Content switches of the data: the custom cube art, the hidden cap and hidden creatures.
+/// </summary>
 public sealed class CustomContentController
 {
 	private static CustomContentController _instance;
@@ -17,7 +19,9 @@ public sealed class CustomContentController
 		return SettingsController.Get.Data.hiddenMons.Contains(pixelmonId);
 	}
 
-	/// <summary>A random creature that is neither hidden nor in except; null when none is left.</summary>
+	/// <summary>
+	/// A random creature that is neither hidden nor in except; null when none is left.
+	/// </summary>
 	public PixelMonData GetRandomValidMon(HashSet<int> except)
 	{
 		var valid = PixelMonStorageData.Get.GetValues().FindAll(m => !IsHideMon(m.id) && !except.Contains(m.id));

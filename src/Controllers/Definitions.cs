@@ -1,4 +1,6 @@
-/// <summary>Resources paths of images.</summary>
+/// <summary>
+/// Resources paths of images.
+/// </summary>
 public static class ImageDefinitions
 {
 	public const string PathToImages = "UI/Images";
@@ -8,7 +10,9 @@ public static class ImageDefinitions
 	public const string PathToSkins = "Skins";
 }
 
-/// <summary>Resources paths of prefabs.</summary>
+/// <summary>
+/// Resources paths of prefabs.
+/// </summary>
 public static class PrefabDefinitions
 {
 	public const string PathToPixelMons = "Prefabs/PixelMons";
@@ -16,7 +20,9 @@ public static class PrefabDefinitions
 	public const string PathToChestOnMap = "Prefabs/ChestOnMap";
 }
 
-/// <summary>Tags and layers.</summary>
+/// <summary>
+/// Tags and layers.
+/// </summary>
 public static class LayerDefinitions
 {
 	public const string SpawnBonusMapTag = "SpawnBonusMap";

@@ -1,13 +1,17 @@
 using engine.operations;
 
-/// <summary>The start sequence after sign-in: server settings, tickets, deploy data, then the game.</summary>
+/// <summary>
+/// The start sequence after sign-in: server settings, tickets, deploy data, then the game.
+/// </summary>
 public sealed class InitController
 {
 	private static InitController _instance;
 
 	public static InitController Get { get { return _instance ?? (_instance = new InitController()); } }
 
-	/// <summary>Signed in: asks for the custom settings, the tickets and the deploy version (which then loads the data).</summary>
+	/// <summary>
+	/// Signed in: asks for the custom settings, the tickets and the deploy version (which then loads the data).
+	/// </summary>
 	public void OnAuthComplete(NetworkEventArgs args)
 	{
 		InitScreen.Get.UnsubscribeOnAuth();

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 
-/// <summary>Leagues by the user's cups: cups won and lost in PVP fights, win rewards, bot levels.</summary>
+/// <summary>
+/// Leagues by the user's cups: cups won and lost in PVP fights, win rewards, bot levels.
+/// </summary>
 public sealed class LeagueController
 {
 	private static LeagueController _instance;
@@ -20,7 +22,9 @@ public sealed class LeagueController
 
 	public int MaxCups { get { var leagues = Leagues; return leagues[leagues.Count - 1].maxCups; } }
 
-	/// <summary>The league of the user's cups.</summary>
+	/// <summary>
+	/// The league of the user's cups.
+	/// </summary>
 	public LeagueData CurrentLeague
 	{
 		get
@@ -48,7 +52,9 @@ public sealed class LeagueController
 		return cups;
 	}
 
-	/// <summary>A loss: a PVP fight costs the league's loseCups (not below 0); returns the cups lost.</summary>
+	/// <summary>
+	/// A loss: a PVP fight costs the league's loseCups (not below 0); returns the cups lost.
+	/// </summary>
 	public int ProcessLose(bool isTrainer)
 	{
 		if (isTrainer)
@@ -60,7 +66,9 @@ public sealed class LeagueController
 		return cups;
 	}
 
-	/// <summary>Stats of a bot's creature: its level in the user's league, or its highest below that.</summary>
+	/// <summary>
+	/// Stats of a bot's creature: its level in the user's league, or its highest below that.
+	/// </summary>
 	public PixelmonLevelData GetPixelmonLevelData(PixelMonData mon)
 	{
 		for (int level = CurrentLeague.level; level > 1; level--)

@@ -1,7 +1,9 @@
 using engine.unity;
 using UnityEngine;
 
-/// <summary>A notice on screen; it removes itself after a few seconds.</summary>
+/// <summary>
+/// A notice on screen; it removes itself after a few seconds.
+/// </summary>
 public class UINotify : MonoBehaviour
 {
 	public UILabel text;
@@ -18,7 +20,9 @@ public class UINotify : MonoBehaviour
 	}
 }
 
-/// <summary>Shows notices.</summary>
+/// <summary>
+/// Shows notices.
+/// </summary>
 public sealed class NotifyController
 {
 	public const float ShowSeconds = 3f;

@@ -1,6 +1,8 @@
 using engine.data;
 
-/// <summary>Game settings from the deploy data.</summary>
+/// <summary>
+/// Game settings from the deploy data.
+/// </summary>
 public sealed class SettingsController
 {
 	private static SettingsController _instance;
@@ -17,9 +19,13 @@ public sealed class SettingsController
 	public int BankBonusForADS { get { return Data.bankBonusForADS; } }
 	public int CommonBonusForADS { get { return Data.commonBonusForADS; } }
 	public int CubesCntForAds { get { return Data.cubesCntForAds; } }
-	/// <summary>Essential given with each creature caught on the map.</summary>
+	/// <summary>
+	/// Essential given with each creature caught on the map.
+	/// </summary>
 	public int CatchEssential { get { return Data.catchEssential; } }
 
-	/// <summary>Number of creatures in the game.</summary>
+	/// <summary>
+	/// Number of creatures in the game.
+	/// </summary>
 	public int PixelmonsCnt { get { return PixelMonStorageData.Get.Data.Count; } }
 }

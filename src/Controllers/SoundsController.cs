@@ -1,7 +1,9 @@
 using engine.helpers;
 using UnityEngine;
 
-/// <summary>Sound effects and music, each switched on or off in the saved settings.</summary>
+/// <summary>
+/// Sound effects and music, each switched on or off in the saved settings.
+/// </summary>
 public static class SoundsController
 {
 	private static AudioSource _sounds;
@@ -26,7 +28,9 @@ public static class SoundsController
 		set { SharedSettings.Get.SetValue("playSounds", value); }
 	}
 
-	/// <summary>Makes the sound sources once and starts the music loop.</summary>
+	/// <summary>
+	/// Makes the sound sources once and starts the music loop.
+	/// </summary>
 	public static void Init()
 	{
 		if (_sounds != null)
@@ -43,7 +47,9 @@ public static class SoundsController
 		_music.Play();
 	}
 
-	/// <summary>Plays the clip Sounds/&lt;event&gt; when sounds are on.</summary>
+	/// <summary>
+	/// Plays the clip Sounds/&lt;event&gt; when sounds are on.
+	/// </summary>
 	public static void Play(AudioEvent audioEvent)
 	{
 		if (_sounds == null || !PlaySounds)

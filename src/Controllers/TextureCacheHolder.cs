@@ -3,7 +3,9 @@ using UnityEngine;
 
 namespace engine.data
 {
-	/// <summary>Skin textures, loaded once each.</summary>
+	/// <summary>
+	/// Skin textures, loaded once each.
+	/// </summary>
 	public sealed class TextureCacheHolder
 	{
 		private static TextureCacheHolder _instance;

@@ -6,12 +6,16 @@ public class ChangeTutorialaStateEventArgs
 	public bool isBlockInput;
 }
 
-/// <summary>Tells the map whether a tutorial hint blocks its input.</summary>
+/// <summary>
+/// Tells the map whether a tutorial hint blocks its input.
+/// </summary>
 public class ChangeTutorialaStateEvent : DependSceneEvent<ChangeTutorialaStateEvent, ChangeTutorialaStateEventArgs>
 {
 }
 
-/// <summary>The tutorial hint shown over the game; a click on it completes the current step.</summary>
+/// <summary>
+/// The tutorial hint shown over the game; a click on it completes the current step.
+/// </summary>
 public static class TutorialView
 {
 	public enum EventType
@@ -52,7 +56,9 @@ public sealed class TutorialController
 		return Progress.tutorialStep >= (int)step;
 	}
 
-	/// <summary>Shows the current step's hint, which blocks map input.</summary>
+	/// <summary>
+	/// Shows the current step's hint, which blocks map input.
+	/// </summary>
 	public void ShowCurrentStep()
 	{
 		if (UseTutorial)
@@ -72,7 +78,9 @@ public sealed class TutorialController
 		ChangeTutorialaStateEvent.GlobalDispatch(new ChangeTutorialaStateEventArgs { isBlockInput = false });
 	}
 
-	/// <summary>During the tutorial, before any training, hints that this creature can be trained.</summary>
+	/// <summary>
+	/// During the tutorial, before any training, hints that this creature can be trained.
+	/// </summary>
 	public void CheckForFirstPixelmonTrain(PixelMonData mon)
 	{
 		if (!UseTutorial || UserController.Get.CurrentUser.stats.pokemonsTrained > 0)

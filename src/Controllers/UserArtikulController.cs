@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using engine.events;
 
-/// <summary>The user's artikuls: one record per artikul id with its amount.</summary>
+/// <summary>
+/// The user's artikuls: one record per artikul id with its amount.
+/// </summary>
 public sealed class UserArtikulController
 {
 	public enum EventType
@@ -10,7 +12,9 @@ public sealed class UserArtikulController
 		ARTIKUL_CHANGED,
 	}
 
-	/// <summary>count is the new amount of the artikul.</summary>
+	/// <summary>
+	/// count is the new amount of the artikul.
+	/// </summary>
 	public class EventData
 	{
 		public int artikulId;
@@ -49,7 +53,9 @@ public sealed class UserArtikulController
 		return record != null ? record.amount : 0;
 	}
 
-	/// <summary>Records of the given type that the user has at least one of.</summary>
+	/// <summary>
+	/// Records of the given type that the user has at least one of.
+	/// </summary>
 	public List<UserArtikul> GetUserArtikulsByArtikulType(ArtikulType type)
 	{
 		return UserController.Get.CurrentUser.artikuls.FindAll(a =>
@@ -59,7 +65,9 @@ public sealed class UserArtikulController
 		});
 	}
 
-	/// <summary>Adds count (negative: removes, not below 0). The first copy of a creature makes it owned.</summary>
+	/// <summary>
+	/// Adds count (negative: removes, not below 0). The first copy of a creature makes it owned.
+	/// </summary>
 	public void AddUserArtikulByArtikulId(int artikulId, int count)
 	{
 		var user = UserController.Get.CurrentUser;

@@ -65,7 +65,9 @@ public sealed class UserController
 		Dispatcher.Dispatch(new EventData(), eventType);
 	}
 
-	/// <summary>Reads the saved user, or makes a fresh one with the start kit and saves it.</summary>
+	/// <summary>
+	/// Reads the saved user, or makes a fresh one with the start kit and saves it.
+	/// </summary>
 	public void Load()
 	{
 		if (File.Exists(SavePath))
@@ -103,7 +105,9 @@ public sealed class UserController
 		return CurrentUser.money.TryGetValue(moneyType, out count) ? count : 0;
 	}
 
-	/// <summary>Adds (or with a negative count spends) money; the balance never goes below 0.</summary>
+	/// <summary>
+	/// Adds (or with a negative count spends) money; the balance never goes below 0.
+	/// </summary>
 	public void AddMoney(MoneyType moneyType, int count)
 	{
 		CurrentUser.money[moneyType] = Math.Max(0, GetUserMoney(moneyType) + count);
@@ -146,10 +150,14 @@ public sealed class UserController
 
 	public void SetJoistickPosition(JoisticPosition position) { CurrentUser.settings.joistickPosition = position; Save(); }
 
-	/// <summary>Puts a picked-up artikul into the user's active slot.</summary>
+	/// <summary>
+	/// Puts a picked-up artikul into the user's active slot.
+	/// </summary>
 	public void ActivateArticulInSlot(int artikulId) { CurrentUser.settings.slotArtikulId = artikulId; Save(); }
 
-	/// <summary>Saves the deck as creature ids in order; notify tells deck listeners.</summary>
+	/// <summary>
+	/// Saves the deck as creature ids in order; notify tells deck listeners.
+	/// </summary>
 	public void SavePixelmonDeck(List<int> deck, bool notify = false)
 	{
 		CurrentUser.deck = new List<int>(deck);
@@ -160,7 +168,9 @@ public sealed class UserController
 		}
 	}
 
-	/// <summary>A new list of the deck's creatures that are still owned.</summary>
+	/// <summary>
+	/// A new list of the deck's creatures that are still owned.
+	/// </summary>
 	public List<PixelMonData> GetSavedPixelmonDeck()
 	{
 		var owned = UserPixelmonController.Get.GetUserPixelMons();
@@ -181,7 +191,9 @@ public sealed class UserController
 		return SkinStorageData.Get.GetObjectByKey(CurrentUser.settings.activeSkinId);
 	}
 
-	/// <summary>Equips the skin of the user's artikul record userSkinId.</summary>
+	/// <summary>
+	/// Equips the skin of the user's artikul record userSkinId.
+	/// </summary>
 	public void SetActiveSkin(int userSkinId)
 	{
 		var record = CurrentUser.artikuls.Find(a => a.Id == userSkinId);

@@ -47,13 +47,17 @@ public sealed class UserPickController
 
 	public int GetCommonPickCount { get { return UserArtikulController.Get.GetUserArtikulCount(GetCommonPickArtikulId); } }
 
-	/// <summary>Strikes left in the pick in hand; 0 with no pick.</summary>
+	/// <summary>
+	/// Strikes left in the pick in hand; 0 with no pick.
+	/// </summary>
 	public int GetCommonPickLastDurability
 	{
 		get { return GetCommonPickCount > 0 ? CommonPick.durability - UserController.Get.CurrentUser.settings.pickStrikes : 0; }
 	}
 
-	/// <summary>One strike with the pick in hand; a worn-out pick is used up and the next one starts whole.</summary>
+	/// <summary>
+	/// One strike with the pick in hand; a worn-out pick is used up and the next one starts whole.
+	/// </summary>
 	public bool Bite()
 	{
 		if (GetCommonPickLastDurability <= 0)

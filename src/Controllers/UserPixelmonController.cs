@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using engine.data;
 
-/// <summary>The user's creatures: level and saved HP of each owned one.</summary>
+/// <summary>
+/// The user's creatures: level and saved HP of each owned one.
+/// </summary>
 public sealed class UserPixelmonController
 {
 	private static UserPixelmonController _instance;
@@ -13,7 +15,9 @@ public sealed class UserPixelmonController
 		return UserController.Get.CurrentUser.pixelmons.Find(p => p.id == pixelmonId);
 	}
 
-	/// <summary>Makes a creature owned at level 1 with full HP; an owned one stays as it is.</summary>
+	/// <summary>
+	/// Makes a creature owned at level 1 with full HP; an owned one stays as it is.
+	/// </summary>
 	public void AddPixelmon(int pixelmonId)
 	{
 		if (Find(pixelmonId) != null)
@@ -24,7 +28,9 @@ public sealed class UserPixelmonController
 		UserController.Get.CurrentUser.pixelmons.Add(new UserPixelmon { id = pixelmonId, level = 1, hp = level != null ? level.hp : 0 });
 	}
 
-	/// <summary>A new list of the owned creatures in the order they were got.</summary>
+	/// <summary>
+	/// A new list of the owned creatures in the order they were got.
+	/// </summary>
 	public List<PixelMonData> GetUserPixelMons()
 	{
 		var list = new List<PixelMonData>();
@@ -39,13 +45,17 @@ public sealed class UserPixelmonController
 		return list;
 	}
 
-	/// <summary>The level data for a creature's level; null when there is no such level.</summary>
+	/// <summary>
+	/// The level data for a creature's level; null when there is no such level.
+	/// </summary>
 	public PixelmonLevelData GetPixelmonLevelByLevel(int pixelmonId, int level)
 	{
 		return PixelmonLevelStorageData.Get.GetObjectByKey(PixelmonLevelStorageData.Key(pixelmonId, level));
 	}
 
-	/// <summary>The owned creature's level data, level 1 for one not owned.</summary>
+	/// <summary>
+	/// The owned creature's level data, level 1 for one not owned.
+	/// </summary>
 	public PixelmonLevelData GetCurrentLevelPixelmon(int pixelmonId)
 	{
 		var owned = Find(pixelmonId);

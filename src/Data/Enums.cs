@@ -1,4 +1,6 @@
-/// <summary>Currencies of the user. ESSENTIAL and PREMIUM name one currency, GOLD and COIN another; Silver is the gems of the shop and bank.</summary>
+/// <summary>
+/// Currencies of the user. ESSENTIAL and PREMIUM name one currency, GOLD and COIN another; Silver is the gems of the shop and bank.
+/// </summary>
 public enum MoneyType
 {
 	NONE = 0,
@@ -37,7 +39,9 @@ public enum ElementType
 	GRASS,
 }
 
-/// <summary>Shop blocks by purpose; a block's number in the data gives its place in the shop.</summary>
+/// <summary>
+/// Shop blocks by purpose; a block's number in the data gives its place in the shop.
+/// </summary>
 public enum ShopItemsBlockType
 {
 	NONE,

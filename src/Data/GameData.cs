@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 
-/// <summary>A creature; its id is also the id of its artikul.</summary>
+/// <summary>
+/// A creature; its id is also the id of its artikul.
+/// </summary>
 public class PixelMonData
 {
 	public int id;
@@ -11,7 +13,9 @@ public class PixelMonData
 	public int elementTypeDataID;
 }
 
-/// <summary>Stats of a creature at one level, and the copies and essential that training to the next level costs.</summary>
+/// <summary>
+/// Stats of a creature at one level, and the copies and essential that training to the next level costs.
+/// </summary>
 public class PixelmonLevelData
 {
 	public int pixelmonId;
@@ -25,7 +29,9 @@ public class PixelmonLevelData
 	public int essentialCount;
 }
 
-/// <summary>Anything the user can own. lifeTime is in seconds (astral twin), durability in strikes (pick).</summary>
+/// <summary>
+/// Anything the user can own. lifeTime is in seconds (astral twin), durability in strikes (pick).
+/// </summary>
 public class ArtikulData
 {
 	public int id;
@@ -35,7 +41,9 @@ public class ArtikulData
 	public int durability;
 }
 
-/// <summary>The catch cube; id is its artikul id.</summary>
+/// <summary>
+/// The catch cube; id is its artikul id.
+/// </summary>
 public class CubeData
 {
 	public int id;
@@ -79,7 +87,9 @@ public class SkinData
 	public string exportUrl;
 }
 
-/// <summary>One possible drop of a bonus: an artikul, or money when money is set.</summary>
+/// <summary>
+/// One possible drop of a bonus: an artikul, or money when money is set.
+/// </summary>
 public class BonusItemData
 {
 	public int artikulId;
@@ -89,7 +99,9 @@ public class BonusItemData
 	public int chance;
 }
 
-/// <summary>With picks 0 every item rolls its chance (percent); otherwise picks items are drawn, weighted by chance.</summary>
+/// <summary>
+/// With picks 0 every item rolls its chance (percent); otherwise picks items are drawn, weighted by chance.
+/// </summary>
 public class BonusData
 {
 	public int id;
@@ -97,7 +109,9 @@ public class BonusData
 	public List<BonusItemData> items = new List<BonusItemData>();
 }
 
-/// <summary>A pickup thrown from a chest; id is the artikul id it gives.</summary>
+/// <summary>
+/// A pickup thrown from a chest; id is the artikul id it gives.
+/// </summary>
 public class BonusOnMapData
 {
 	public int id;
@@ -135,12 +149,16 @@ public class GroupChestSpawnPoint
 	public List<ChestSpawnPointData> list_spawn_point = new List<ChestSpawnPointData>();
 }
 
-/// <summary>A map trainer, carried in the fight window's parameters.</summary>
+/// <summary>
+/// A map trainer, carried in the fight window's parameters.
+/// </summary>
 public class TrainerData
 {
 }
 
-/// <summary>A cups range; its creatures level is the level of the bots met in it.</summary>
+/// <summary>
+/// A cups range; its creatures level is the level of the bots met in it.
+/// </summary>
 public class LeagueData
 {
 	public int id;

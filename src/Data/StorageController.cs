@@ -22,7 +22,9 @@ namespace engine.data
 			INIT_DATA_COMPLETE,
 		}
 
-		/// <summary>JSON form of the game data and of the saved user: fields, enums by name.</summary>
+		/// <summary>
+		/// JSON form of the game data and of the saved user: fields, enums by name.
+		/// </summary>
 		public static readonly JsonSerializerOptions Json = new JsonSerializerOptions
 		{
 			IncludeFields = true,
@@ -48,7 +50,9 @@ namespace engine.data
 			_listeners.Unsubscribe(action, status);
 		}
 
-		/// <summary>Loads "&lt;server&gt;/&lt;path&gt;/&lt;version&gt;/&lt;schemeName&gt;.json".</summary>
+		/// <summary>
+		/// Loads "&lt;server&gt;/&lt;path&gt;/&lt;version&gt;/&lt;schemeName&gt;.json".
+		/// </summary>
 		public void Init(string path, string schemeName, string version)
 		{
 			string url = string.Format("{0}/{1}/{2}/{3}.json", AppController.Get.SrvInfo.Url, path, version, schemeName);

@@ -3,7 +3,9 @@ using engine.data;
 
 namespace engine.data
 {
-	/// <summary>A shop item: count of an artikul (or of money when moneyType is set) for cost gems, shown in block number block.</summary>
+	/// <summary>
+	/// A shop item: count of an artikul (or of money when moneyType is set) for cost gems, shown in block number block.
+	/// </summary>
 	public class ShopData
 	{
 		public int id;
@@ -18,7 +20,9 @@ namespace engine.data
 		public MoneyType moneyType;
 	}
 
-	/// <summary>One list of the deploy data scheme, kept in load order and by key.</summary>
+	/// <summary>
+	/// One list of the deploy data scheme, kept in load order and by key.
+	/// </summary>
 	public abstract class StorageData<TSelf, T> where TSelf : StorageData<TSelf, T>, new() where T : class
 	{
 		private static TSelf _instance;
@@ -73,7 +77,9 @@ namespace engine.data
 	}
 }
 
-/// <summary>Levels are keyed by creature id and level together.</summary>
+/// <summary>
+/// Levels are keyed by creature id and level together.
+/// </summary>
 public sealed class PixelmonLevelStorageData : StorageData<PixelmonLevelStorageData, PixelmonLevelData>
 {
 	protected override int KeyOf(PixelmonLevelData item) { return Key(item.pixelmonId, item.level); }
@@ -126,7 +132,9 @@ public sealed class MiniGameStorageData : StorageData<MiniGameStorageData, MiniG
 	protected override int KeyOf(MiniGameData item) { return item.id; }
 }
 
-/// <summary>The deploy data scheme as the server keeps it: one JSON file holding every list.</summary>
+/// <summary>
+/// The deploy data scheme as the server keeps it: one JSON file holding every list.
+/// </summary>
 public class DataScheme
 {
 	public SettingsData settings;

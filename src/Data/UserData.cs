@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 
-/// <summary>The saved user: profile, stats, settings, money, owned artikuls and creatures, deck.</summary>
+/// <summary>
+/// The saved user: profile, stats, settings, money, owned artikuls and creatures, deck.
+/// </summary>
 public class UserData
 {
 	public UserInfo user = new UserInfo();
@@ -45,7 +47,9 @@ public class UserSettings
 	public List<int> bannerIntervals = new List<int>();
 }
 
-/// <summary>The user's record of one artikul; Id numbers the user's records.</summary>
+/// <summary>
+/// The user's record of one artikul; Id numbers the user's records.
+/// </summary>
 public class UserArtikul
 {
 	public int Id;
@@ -53,7 +57,9 @@ public class UserArtikul
 	public int amount;
 }
 
-/// <summary>An owned creature's level and saved HP.</summary>
+/// <summary>
+/// An owned creature's level and saved HP.
+/// </summary>
 public class UserPixelmon
 {
 	public int id;

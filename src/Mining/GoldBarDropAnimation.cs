@@ -8,7 +8,9 @@ public class GoldBarDropAnimation : MonoBehaviour
 {
     public class GoldBarDropData
     {
-        /// <summary>Artikul id, or a negated MoneyType.</summary>
+        /// <summary>
+        /// Artikul id, or a negated MoneyType.
+        /// </summary>
         public int artId;
         public int count;
         public Texture texture;

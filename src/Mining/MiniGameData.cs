@@ -7,20 +7,28 @@ using System.Collections.Generic;
 public class MiniGameData
 {
     public int id;
-    /// <summary>Prefab under Prefabs/Mining carrying GoldCubes.</summary>
+    /// <summary>
+    /// Prefab under Prefabs/Mining carrying GoldCubes.
+    /// </summary>
     public string prefab;
     public List<GoldBarData> bars = new List<GoldBarData>();
-    /// <summary>Bonus applied when every cube is broken; 0 for none.</summary>
+    /// <summary>
+    /// Bonus applied when every cube is broken; 0 for none.
+    /// </summary>
     public int winBonusId;
 }
 
 public class GoldBarData
 {
-    /// <summary>Order of the bar; bars sorted by num match the prefab's cubes.</summary>
+    /// <summary>
+    /// Order of the bar; bars sorted by num match the prefab's cubes.
+    /// </summary>
     public int num;
     public int durabilityMin;
     public int durabilityMax;
-    /// <summary>Bonus rolled when the cube breaks.</summary>
+    /// <summary>
+    /// Bonus rolled when the cube breaks.
+    /// </summary>
     public int bonusId;
 }
 

@@ -15,6 +15,8 @@ public class PokemonCatchField : MonoBehaviour
     public GameObject cameraCaptureUI;
     public Camera myCamera;
     public GameObject pokemonContainer;
-    /// <summary>Template of the effect played where a gold bar breaks.</summary>
+    /// <summary>
+    /// Template of the effect played where a gold bar breaks.
+    /// </summary>
     public GameObject goldBarDestroyAnim;
 }

@@ -13,7 +13,9 @@ using engine.operations;
 /// </summary>
 public class NetworkController
 {
-    /// <summary>Status of an answer that never came or could not be read.</summary>
+    /// <summary>
+    /// Status of an answer that never came or could not be read.
+    /// </summary>
     public const int TransportError = -1;
 
     private static NetworkController _instance;
@@ -37,7 +39,9 @@ public class NetworkController
         }
     }
 
-    /// <summary>Signs in; user 0 gets a new id. The id the server answers is kept as serverUserId.</summary>
+    /// <summary>
+    /// Signs in; user 0 gets a new id. The id the server answers is kept as serverUserId.
+    /// </summary>
     public void ProcessAuth(int userId)
     {
         Request("auth", userId, NetworkEventType.AUTH_COMPLETE, NetworkEventType.AUTH_ERROR,
@@ -62,7 +66,9 @@ public class NetworkController
             (answer, args) => args.ticketsData = answer.GetProperty("tickets").GetRawText());
     }
 
-    /// <summary>GET server/path with the user id, credentials and app version as query parameters.</summary>
+    /// <summary>
+    /// GET server/path with the user id, credentials and app version as query parameters.
+    /// </summary>
     private void Request(string path, int userId, NetworkEventType complete, NetworkEventType error, Action<JsonElement, NetworkEventArgs> read)
     {
         ServerInfo info = AppController.Get.SrvInfo;

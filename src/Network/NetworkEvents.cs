@@ -20,6 +20,8 @@ public class NetworkEventArgs
     public int userId;
     public string deploy_version;
     public bool isBlockActiveAR;
-    /// <summary>The server's ticket list as JSON text.</summary>
+    /// <summary>
+    /// The server's ticket list as JSON text.
+    /// </summary>
     public string ticketsData;
 }

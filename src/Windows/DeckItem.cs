@@ -16,7 +16,9 @@ public class DeckItem : MonoBehaviour
     public UILabel damage;
     public UILabel level;
     public UILabel combatPower;
-    /// <summary>Combat power against the compared creature, e.g. "+12".</summary>
+    /// <summary>
+    /// Combat power against the compared creature, e.g. "+12".
+    /// </summary>
     public UILabel cpDiff;
     public GameObject inDeckMark;
 

@@ -9,7 +9,9 @@ public class LoadingProgressEventArgs
 {
     public static readonly LoadingProgressEventArgs CacheEvent = new LoadingProgressEventArgs();
 
-    /// <summary>Percent, 0..100.</summary>
+    /// <summary>
+    /// Percent, 0..100.
+    /// </summary>
     public float progress;
     public string message;
 }

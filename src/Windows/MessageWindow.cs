@@ -6,13 +6,21 @@ public class MessageWindowParams : WindowShowParameters
 {
     public enum MessageWndType
     {
-        /// <summary>OK only; OK hides the window.</summary>
+        /// <summary>
+        /// OK only; OK hides the window.
+        /// </summary>
         MESSAGE_ONLY_TYPE,
-        /// <summary>OK and a close button; close runs the cancel callback.</summary>
+        /// <summary>
+        /// OK and a close button; close runs the cancel callback.
+        /// </summary>
         MESSAGE_ONLY_TYPE_CLOSE,
-        /// <summary>OK and Cancel.</summary>
+        /// <summary>
+        /// OK and Cancel.
+        /// </summary>
         CONFIRM_TYPE,
-        /// <summary>OK only, and OK runs its callback without hiding; only code hides it.</summary>
+        /// <summary>
+        /// OK only, and OK runs its callback without hiding; only code hides it.
+        /// </summary>
         CANNOT_BE_CLOSED,
     }
 

@@ -13,9 +13,13 @@ public class NeedResourceWindowParams : WindowShowParameters
 
     public NeedResourceType type;
     public int needMonId;
-    /// <summary>Copies of needMonId still missing.</summary>
+    /// <summary>
+    /// Copies of needMonId still missing.
+    /// </summary>
     public int needMonAmount;
-    /// <summary>Essential still missing.</summary>
+    /// <summary>
+    /// Essential still missing.
+    /// </summary>
     public int needEssentials;
 }
 

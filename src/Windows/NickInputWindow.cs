@@ -2,7 +2,9 @@ using engine.unity;
 
 public class NickInputWindowParams : WindowShowParameters
 {
-    /// <summary>Whether the player may leave without setting a nick.</summary>
+    /// <summary>
+    /// Whether the player may leave without setting a nick.
+    /// </summary>
     public bool cancelable;
 }
 

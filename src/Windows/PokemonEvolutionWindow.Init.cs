@@ -7,9 +7,13 @@ namespace UI.Windows.PokemonEvolution
 {
     public class PokemonEvolutionWindowParams : WindowShowParameters
     {
-        /// <summary>The creature that evolves.</summary>
+        /// <summary>
+        /// The creature that evolves.
+        /// </summary>
         public int fromPokemonId;
-        /// <summary>The creature it evolves into.</summary>
+        /// <summary>
+        /// The creature it evolves into.
+        /// </summary>
         public int toPokemonId;
         public int candyCost;
         public int essentialCost;

@@ -7,11 +7,15 @@ public class DeckWindowParams : WindowShowParameters
 {
     public enum DeckWndType
     {
-        /// <summary>Opened from the fight window, whose team follows the deck.</summary>
+        /// <summary>
+        /// Opened from the fight window, whose team follows the deck.
+        /// </summary>
         FIGHT,
     }
 
-    /// <summary>Runs after each change of the deck.</summary>
+    /// <summary>
+    /// Runs after each change of the deck.
+    /// </summary>
     public Action callback;
 
     public DeckWindowParams(DeckWndType type_, Action callback_)

@@ -1,4 +1,6 @@
-/// <summary>The game's texts in the current language (NGUI's Localization table).</summary>
+/// <summary>
+/// The game's texts in the current language (NGUI's Localization table).
+/// </summary>
 public static class LocalizationManager
 {
     public static string GetTranslate(string key)

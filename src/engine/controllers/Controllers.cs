@@ -2,7 +2,9 @@ using engine.network;
 
 namespace engine.controllers
 {
-    /// <summary>The app's entry: the game's controller registers itself in Instance.</summary>
+    /// <summary>
+    /// The app's entry: the game's controller registers itself in Instance.
+    /// </summary>
     public abstract class BaseAppController
     {
         public static BaseAppController Instance { get; protected set; }
@@ -14,7 +16,9 @@ namespace engine.controllers
         public abstract void ReloadApp();
     }
 
-    /// <summary>The app's current stage.</summary>
+    /// <summary>
+    /// The app's current stage.
+    /// </summary>
     public sealed class AppStateController
     {
         public enum States

@@ -45,7 +45,9 @@ namespace engine.events
         }
     }
 
-    /// <summary>Keyed event whose handlers take one argument.</summary>
+    /// <summary>
+    /// Keyed event whose handlers take one argument.
+    /// </summary>
     public class BaseEvent<TArg> : KeyedEvent<Action<TArg>>
     {
         public void Dispatch<TKey>(TArg arg, TKey key)
@@ -57,7 +59,9 @@ namespace engine.events
         }
     }
 
-    /// <summary>Keyed event whose handlers take no argument.</summary>
+    /// <summary>
+    /// Keyed event whose handlers take no argument.
+    /// </summary>
     public class BaseEvent : KeyedEvent<Action>
     {
         public void Dispatch<TKey>(TKey key)

@@ -5,7 +5,9 @@ using UnityEngine;
 
 namespace engine.filesystem
 {
-    /// <summary>A remote file: its name, version stamp and address.</summary>
+    /// <summary>
+    /// A remote file: its name, version stamp and address.
+    /// </summary>
     public sealed class FileName
     {
         public readonly string Name;
@@ -20,7 +22,9 @@ namespace engine.filesystem
         }
     }
 
-    /// <summary>A file's content read into a usable asset.</summary>
+    /// <summary>
+    /// A file's content read into a usable asset.
+    /// </summary>
     public abstract class AssetFile
     {
         public bool IsLoaded { get; protected set; }
@@ -52,7 +56,9 @@ namespace engine.filesystem
             get { return _instance ?? (_instance = new ResourcesManager()); }
         }
 
-        /// <summary>The asset read from the cache or the server; IsLoaded is false when neither has it.</summary>
+        /// <summary>
+        /// The asset read from the cache or the server; IsLoaded is false when neither has it.
+        /// </summary>
         public AssetFile Load<T>(FileName file) where T : AssetFile, new()
         {
             var asset = new T();

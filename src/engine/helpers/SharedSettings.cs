@@ -20,7 +20,9 @@ namespace engine.helpers
             get { return _instance ?? (_instance = new SharedSettings()); }
         }
 
-        /// <summary>Reads the settings saved for appKey.</summary>
+        /// <summary>
+        /// Reads the settings saved for appKey.
+        /// </summary>
         public void Init(string appKey)
         {
             _path = Path.Combine(Application.persistentDataPath, "settings_" + appKey + ".json");
@@ -35,7 +37,9 @@ namespace engine.helpers
             return _values.TryGetValue(key, out value) ? value.Deserialize<T>() : defaultValue;
         }
 
-        /// <summary>Stores the value and saves the settings at once.</summary>
+        /// <summary>
+        /// Stores the value and saves the settings at once.
+        /// </summary>
         public void SetValue<T>(string key, T value)
         {
             _values[key] = JsonSerializer.SerializeToElement(value);

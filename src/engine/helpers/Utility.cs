@@ -17,7 +17,9 @@ namespace engine.helpers
             get { return _epochAtStart + UnityEngine.Time.time; }
         }
 
-        /// <summary>The number with its thousands separated: 1234567 and "." give "1.234.567".</summary>
+        /// <summary>
+        /// The number with its thousands separated: 1234567 and "." give "1.234.567".
+        /// </summary>
         public static string GetNumberSeparateFormat(long value, string separator)
         {
             string digits = Math.Abs(value).ToString();
@@ -33,7 +35,9 @@ namespace engine.helpers
             return result.ToString();
         }
 
-        /// <summary>Moves the depth of every NGUI widget under root by delta.</summary>
+        /// <summary>
+        /// Moves the depth of every NGUI widget under root by delta.
+        /// </summary>
         public static void UpdateTransformDepth(Transform root, int delta)
         {
             foreach (var widget in root.GetComponentsInChildren<UIWidget>(true))
@@ -53,7 +57,9 @@ namespace engine.helpers
 
     public static class MathUtility
     {
-        /// <summary>The point projected onto the plane through p1, p2 and p3.</summary>
+        /// <summary>
+        /// The point projected onto the plane through p1, p2 and p3.
+        /// </summary>
         public static Vector3 GetProjectionOnPlane(Vector3 p1, Vector3 p2, Vector3 p3, Vector3 point)
         {
             Vector3 normal = Vector3.Cross(p2 - p1, p3 - p1).normalized;
@@ -63,7 +69,9 @@ namespace engine.helpers
 
     public static class Extensions
     {
-        /// <summary>Fisher-Yates shuffle with UnityEngine.Random.</summary>
+        /// <summary>
+        /// Fisher-Yates shuffle with UnityEngine.Random.
+        /// </summary>
         public static void Shuffle<T>(this IList<T> list)
         {
             for (int i = list.Count - 1; i > 0; i--)
@@ -80,7 +88,9 @@ namespace engine.helpers
             return collection.Count == 0;
         }
 
-        /// <summary>Puts the texture on the material of every renderer under root.</summary>
+        /// <summary>
+        /// Puts the texture on the material of every renderer under root.
+        /// </summary>
         public static void SetTextureRecursive(this Transform root, Texture texture)
         {
             foreach (var renderer in root.GetComponentsInChildren<Renderer>(true))

@@ -3,7 +3,9 @@ using UnityEngine;
 
 namespace engine.input
 {
-    /// <summary>Names of the virtual axes.</summary>
+    /// <summary>
+    /// Names of the virtual axes.
+    /// </summary>
     public static class VirtualInputAxes
     {
         public const string HORIZONTAL = "Horizontal";
@@ -28,7 +30,9 @@ namespace engine.input
         public Vector3 Position { get; private set; }
         public Vector3 DeltaPosition { get; private set; }
 
-        /// <summary>Sets the value, scaled by scale (1 keeps it as it is).</summary>
+        /// <summary>
+        /// Sets the value, scaled by scale (1 keeps it as it is).
+        /// </summary>
         public void Update(float value, float scale)
         {
             AxisValue = value * scale;

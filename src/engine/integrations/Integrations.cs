@@ -14,7 +14,9 @@ namespace engine.integrations
         PERS_WALKED
     }
 
-    /// <summary>Where a rewarded ad is shown; it decides the reward.</summary>
+    /// <summary>
+    /// Where a rewarded ad is shown; it decides the reward.
+    /// </summary>
     public enum IntegrationEventAdPlace
     {
         ON_START_APP,
@@ -25,7 +27,9 @@ namespace engine.integrations
         CATCH_MON
     }
 
-    /// <summary>A message between the game and an outside service (ads, analytics).</summary>
+    /// <summary>
+    /// A message between the game and an outside service (ads, analytics).
+    /// </summary>
     public class IntegrationEvent
     {
         public readonly IntegrationEventType Type;
@@ -70,7 +74,9 @@ namespace engine.integrations
         private IntegrationTrainerFightEvent() : base(IntegrationEventType.TRAINER_FIGHT) { }
     }
 
-    /// <summary>Sent each time the player has walked a credited stretch.</summary>
+    /// <summary>
+    /// Sent each time the player has walked a credited stretch.
+    /// </summary>
     public sealed class IntegrationPersWalkedEvent : IntegrationEvent
     {
         public static IntegrationPersWalkedEvent Get { get; } = new IntegrationPersWalkedEvent();
@@ -78,7 +84,9 @@ namespace engine.integrations
         private IntegrationPersWalkedEvent() : base(IntegrationEventType.PERS_WALKED) { }
     }
 
-    /// <summary>An outside service: it hears every event the game sends.</summary>
+    /// <summary>
+    /// An outside service: it hears every event the game sends.
+    /// </summary>
     public interface IIntegration
     {
         void OnEvent(IntegrationEvent integrationEvent);
@@ -128,7 +136,9 @@ namespace engine.integrations
             }
         }
 
-        /// <summary>An integration's answer to the game.</summary>
+        /// <summary>
+        /// An integration's answer to the game.
+        /// </summary>
         public void Answer(IIntegration source, IntegrationEvent integrationEvent)
         {
             foreach (var listener in _listeners.Handlers(integrationEvent.Type))

@@ -4,10 +4,14 @@ using engine.unity;
 
 namespace engine.operations
 {
-    /// <summary>A piece of work done in steps on the player loop.</summary>
+    /// <summary>
+    /// A piece of work done in steps on the player loop.
+    /// </summary>
     public abstract class BaseOperation
     {
-        /// <summary>Does one step; true when the operation is finished.</summary>
+        /// <summary>
+        /// Does one step; true when the operation is finished.
+        /// </summary>
         public abstract bool Step();
     }
 
@@ -27,7 +31,9 @@ namespace engine.operations
         }
     }
 
-    /// <summary>Runs its operations one after another.</summary>
+    /// <summary>
+    /// Runs its operations one after another.
+    /// </summary>
     public sealed class SeveralOperations : BaseOperation
     {
         private readonly Queue<BaseOperation> _operations;

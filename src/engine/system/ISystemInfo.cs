@@ -9,7 +9,9 @@ namespace engine.system
         OTHER
     }
 
-    /// <summary>What the game needs to know about the device, read from Unity.</summary>
+    /// <summary>
+    /// What the game needs to know about the device, read from Unity.
+    /// </summary>
     public sealed class ISystemInfo
     {
         private static ISystemInfo _instance;
@@ -32,7 +34,9 @@ namespace engine.system
             }
         }
 
-        /// <summary>Under 1 GB of video memory (none at all without a GPU) or 2 GB of RAM.</summary>
+        /// <summary>
+        /// Under 1 GB of video memory (none at all without a GPU) or 2 GB of RAM.
+        /// </summary>
         public bool IsLowDevice
         {
             get { return SystemInfo.graphicsMemorySize < 1024 || SystemInfo.systemMemorySize < 2048; }

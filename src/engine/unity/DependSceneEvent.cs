@@ -127,12 +127,18 @@ namespace engine.unity
         }
     }
 
-    /// <summary>Raised by UpdateEventDispatcher when the application quits.</summary>
+    /// <summary>
+    /// Raised by UpdateEventDispatcher when the application quits.
+    /// </summary>
     public sealed class ApplicationQuitUnityEvent : DependSceneEvent<ApplicationQuitUnityEvent> { }
 
-    /// <summary>Raised by the app just before it reloads the Init scene.</summary>
+    /// <summary>
+    /// Raised by the app just before it reloads the Init scene.
+    /// </summary>
     public sealed class ReloadGameEvent : DependSceneEvent<ReloadGameEvent> { }
 
-    /// <summary>Raised once a second of game time by UpdateEventDispatcher.</summary>
+    /// <summary>
+    /// Raised once a second of game time by UpdateEventDispatcher.
+    /// </summary>
     public sealed class MainUpdateOneSecond : DependSceneEvent<MainUpdateOneSecond> { }
 }

@@ -45,7 +45,9 @@ namespace engine.unity
             DontDestroyOnLoad(gameObject);
         }
 
-        /// <summary>Called once when Get makes the instance known.</summary>
+        /// <summary>
+        /// Called once when Get makes the instance known.
+        /// </summary>
         protected virtual void Init()
         {
         }

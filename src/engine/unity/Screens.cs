@@ -5,10 +5,14 @@ using UnityEngine;
 
 namespace engine.unity
 {
-    /// <summary>Screen types; a type numbered 100 or more blocks map input while shown.</summary>
+    /// <summary>
+    /// Screen types; a type numbered 100 or more blocks map input while shown.
+    /// </summary>
     public enum BaseGameScreenType
     {
-        /// <summary>Not a screen: BaseGameScreen.Subscribe with None hears every screen.</summary>
+        /// <summary>
+        /// Not a screen: BaseGameScreen.Subscribe with None hears every screen.
+        /// </summary>
         None = 0,
         MapScreen = 1,
         InitScreen = 100,
@@ -39,7 +43,9 @@ namespace engine.unity
 
         public bool IsActive { get; internal set; }
 
-        /// <summary>From the class's [ScreenParams] attribute; None without one.</summary>
+        /// <summary>
+        /// From the class's [ScreenParams] attribute; None without one.
+        /// </summary>
         public BaseGameScreenType ScreenType
         {
             get
@@ -49,7 +55,9 @@ namespace engine.unity
             }
         }
 
-        /// <summary>Hears the screens of a type being shown; None hears every screen.</summary>
+        /// <summary>
+        /// Hears the screens of a type being shown; None hears every screen.
+        /// </summary>
         public static void Subscribe(BaseGameScreenType type, Action handler)
         {
             _events.Subscribe(handler, type);
@@ -65,7 +73,9 @@ namespace engine.unity
             IsActive = true;
         }
 
-        /// <summary>Frees what Init made; called when another screen replaces this one.</summary>
+        /// <summary>
+        /// Frees what Init made; called when another screen replaces this one.
+        /// </summary>
         public abstract void Release();
 
         internal void DispatchShown()
@@ -90,7 +100,9 @@ namespace engine.unity
             get { return _instance ?? (_instance = new ScreenController()); }
         }
 
-        /// <summary>Forgets the active screen (marking it inactive) and the UI root, as after a scene load.</summary>
+        /// <summary>
+        /// Forgets the active screen (marking it inactive) and the UI root, as after a scene load.
+        /// </summary>
         public static void Reset()
         {
             if (_instance != null && _instance.ActiveScreen != null)
@@ -114,13 +126,17 @@ namespace engine.unity
             }
         }
 
-        /// <summary>Height over width below 16:9 (portrait), i.e. wider than the layouts' base.</summary>
+        /// <summary>
+        /// Height over width below 16:9 (portrait), i.e. wider than the layouts' base.
+        /// </summary>
         public bool IsWideScreen
         {
             get { return (float)Screen.height / Screen.width < 16f / 9f; }
         }
 
-        /// <summary>Releases the active screen, then inits the new one and announces it.</summary>
+        /// <summary>
+        /// Releases the active screen, then inits the new one and announces it.
+        /// </summary>
         public void ShowScreen(BaseGameScreen screen)
         {
             if (ActiveScreen != null)
@@ -133,7 +149,9 @@ namespace engine.unity
             screen.DispatchShown();
         }
 
-        /// <summary>Instantiates Resources/Prefabs/UI/name under the UI root.</summary>
+        /// <summary>
+        /// Instantiates Resources/Prefabs/UI/name under the UI root.
+        /// </summary>
         public GameObject LoadUI(string name, bool isActive)
         {
             var prefab = (GameObject)Resources.Load("Prefabs/UI/" + name);
@@ -143,7 +161,9 @@ namespace engine.unity
             return go;
         }
 
-        /// <summary>The pointer's position in UI root units, centred on the screen.</summary>
+        /// <summary>
+        /// The pointer's position in UI root units, centred on the screen.
+        /// </summary>
         public Vector3 GetUIPosition()
         {
             float scale = (float)UiRoot.GetComponent<UIRoot>().activeHeight / Screen.height;
@@ -151,7 +171,9 @@ namespace engine.unity
             return new Vector3((position.x - Screen.width * 0.5f) * scale, (position.y - Screen.height * 0.5f) * scale, 0f);
         }
 
-        /// <summary>NGUI's setup: root scaled to 2 / activeHeight, orthographic camera of size 1.</summary>
+        /// <summary>
+        /// NGUI's setup: root scaled to 2 / activeHeight, orthographic camera of size 1.
+        /// </summary>
         private static GameObject CreateUiRoot()
         {
             var root = new GameObject("UIRoot");

@@ -42,7 +42,9 @@ namespace engine.unity
             }
         }
 
-        /// <summary>Key: an EventType, or a GameEvent passed to DispatchEvent.</summary>
+        /// <summary>
+        /// Key: an EventType, or a GameEvent passed to DispatchEvent.
+        /// </summary>
         public void Subscribe<TKey>(Action handler, TKey key)
         {
             _events.Subscribe(handler, key);
@@ -103,7 +105,9 @@ namespace engine.unity
             }
         }
 
-        /// <summary>Forgets windows destroyed without Hide (scene load).</summary>
+        /// <summary>
+        /// Forgets windows destroyed without Hide (scene load).
+        /// </summary>
         private void Prune()
         {
             _windows.RemoveAll(w => w == null);

@@ -5,7 +5,9 @@ using UnityEngine;
 
 namespace engine.unity
 {
-    /// <summary>Base class of the data a window is shown with (its ShowParams).</summary>
+    /// <summary>
+    /// Base class of the data a window is shown with (its ShowParams).
+    /// </summary>
     public class WindowShowParameters
     {
     }
@@ -19,13 +21,19 @@ namespace engine.unity
         }
     }
 
-    /// <summary>How a window is shown; set by its Show before InternalShow.</summary>
+    /// <summary>
+    /// How a window is shown; set by its Show before InternalShow.
+    /// </summary>
     public sealed class WindowParameters
     {
         public bool needFader;
-        /// <summary>A press outside the window while it is the active one hides it.</summary>
+        /// <summary>
+        /// A press outside the window while it is the active one hides it.
+        /// </summary>
         public bool allowTouchOutside;
-        /// <summary>A modal window is never hidden by a press outside it.</summary>
+        /// <summary>
+        /// A modal window is never hidden by a press outside it.
+        /// </summary>
         public bool isModal;
         public WindowQueue.Type queueType;
     }
@@ -96,7 +104,9 @@ namespace engine.unity
         }
     }
 
-    /// <summary>Names a window class's type for BaseGameWindow.Subscribe.</summary>
+    /// <summary>
+    /// Names a window class's type for BaseGameWindow.Subscribe.
+    /// </summary>
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class GameWindowParamsAttribute : Attribute
     {
