@@ -23,9 +23,8 @@ public class FightTests : GameTest
 	{
 		w.OnOneFight();
 		Assert.True(w.fightAnim.isPlaying);
-		PlayerLoop.Seconds(1);
-		w.OnFightCompleteAnimation();
-		Assert.False(FightWindow.IsShowWindow);
+		PlayerLoop.Seconds(1.1f);
+		Assert.True(FightResultWindow.IsShowWindow && !FightWindow.IsShowWindow);
 		return FightResultWindow.Get;
 	}
 

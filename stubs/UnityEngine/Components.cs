@@ -1,21 +1,33 @@
 // Stand-in for UnityEngine (Unity engine API): Animation, Animator, ParticleSystem, AudioSource/AudioClip, Canvas, UI.RawImage.
 namespace UnityEngine
 {
-    /// <summary>Legacy animation: a played clip runs for clipLength seconds.</summary>
-    public class Animation : Behaviour
+    /// <summary>Legacy animation: a played clip runs for clipLength seconds; when it ends, its events (Resources/AnimationEvents.txt:
+    /// one line per event, clip name then method name) are sent to this object as Unity sends animation events.
+    /// A MonoBehaviour here only so that the player loop steps it.</summary>
+    public class Animation : MonoBehaviour
     {
         [SerializeField] float clipLength = 1f;
         [SerializeField] string defaultClip = "";
         string playing;
         float endsAt;
         public bool isPlaying => playing != null && isActiveAndEnabled && Time.time < endsAt;
-        public bool Play() => Play(defaultClip);
+        /// <summary>Plays the default clip; without one, nothing (as Unity).</summary>
+        public bool Play() => defaultClip != "" && Play(defaultClip);
         public bool Play(string name)
         {
             if (!isActiveAndEnabled) return false;
             playing = name;
             endsAt = Time.time + clipLength;
             return true;
+        }
+
+        void Update()
+        {
+            if (playing == null || Time.time < endsAt) return;
+            string clip = playing;
+            playing = null;
+            foreach (string line in Resources.Load<TextAsset>("AnimationEvents").text.Split('\n'))
+                if (line.Split(' ')[0] == clip) SendMessage(line.Split(' ')[1].Trim());
         }
     }
 

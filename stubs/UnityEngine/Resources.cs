@@ -135,6 +135,7 @@ namespace UnityEngine
                     for (int i = 0; i < ListSize; i++) list.Add(Child(c, f.Name + i, t.GetGenericArguments()[0], depth));
                     f.SetValue(c, list);
                 }
+                else if (t == typeof(Animation)) f.SetValue(c, c.gameObject.GetComponent(t)); // a legacy Animation sits on the object it animates, with its receivers
                 else if (Usable(t)) f.SetValue(c, Child(c, f.Name, t, depth));
             }
         }
