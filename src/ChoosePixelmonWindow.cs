@@ -75,7 +75,7 @@ public class ChoosePixelmonWindow : BaseGameWindow
 
   /// <summary>
   /// ShowParams must be a ChoosePixelmonWindowParams, because its fields are read with no null
-  /// check. Creatures already in the saved deck are left out.
+  /// check. Creatures already in the saved deck or in exceptionList are left out.
   /// </summary>
   protected virtual void Init()
   {
@@ -85,7 +85,7 @@ public class ChoosePixelmonWindow : BaseGameWindow
     List<PixelMonData> savedPixelmonDeck = UserController.Get.GetSavedPixelmonDeck();
     foreach (PixelMonData data in userPixelMons)
     {
-      if (!savedPixelmonDeck.Contains(data))
+      if (!savedPixelmonDeck.Contains(data) && !showParams.exceptionList.Exists(f => f.pixelMon.id == data.id))
       {
         GameObject gameObject = NGUITools.AddChild(this.table.gameObject, this.template.gameObject);
         // The name is zero-padded, so item 7 becomes "007" and name order matches creation order
