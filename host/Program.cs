@@ -59,17 +59,18 @@ static class Program
 			case "wait": PlayerLoop.Seconds(float.Parse(w[1])); break;
 			case "gps": Input.location.SimulateFix(double.Parse(w[1]), double.Parse(w[2]), w.Length > 3 ? float.Parse(w[3]) : 5f); PlayerLoop.Frame(); break;
 			case "compass": Input.compass.SimulateHeading(float.Parse(w[1])); PlayerLoop.Frame(); break;
-			case "tap": Touch(new Vector3(float.Parse(w[1]), float.Parse(w[2])), new Vector3(float.Parse(w[1]), float.Parse(w[2]))); break;
+			case "tap": Touch(new Vector3(float.Parse(w[1]), float.Parse(w[2])), new Vector3(float.Parse(w[1]), float.Parse(w[2])), w.Length > 3 ? float.Parse(w[3]) : 0f); break;
 			case "drag": Touch(new Vector3(float.Parse(w[1]), float.Parse(w[2])), new Vector3(float.Parse(w[3]), float.Parse(w[4]))); break;
 			case "screen": Screen(); break;
 			default: Console.WriteLine("unknown command: " + w[0]); break;
 		}
 	}
 
-	static void Touch(Vector3 from, Vector3 to)
+	static void Touch(Vector3 from, Vector3 to, float hold = 0f)
 	{
 		Input.SimulateMouse(from, true);
 		PlayerLoop.Frame();
+		if (hold > 0f) PlayerLoop.Seconds(hold);
 		for (int i = 1; i <= 10 && from != to; i++)
 		{
 			Input.SimulateMouse(Vector3.Lerp(from, to, i / 10f), true);

@@ -115,12 +115,26 @@ public class FightCell : MonoBehaviour
     this.PixelMonInfo();
   }
 
+  /// <summary>
+  /// Turns drag mode on for the team's cards, and the card still held starts to drag.
+  /// </summary>
   private void OnLongPress()
   {
+    FightWindow.Get.PlayDragDropAnimateCells(true);
+    this.OnPress(true);
   }
 
+  /// <summary>
+  /// In drag mode a press drags the card from its start position, and the release drops it.
+  /// </summary>
   private void OnPress(bool isDown)
   {
+    if (!this._isDragAvailable)
+      return;
+    if (isDown)
+      DragDropMonHandler.Get.Drag(this.gameObject, this.startPos);
+    else
+      DragDropMonHandler.Get.Drop();
   }
 
   /// <summary>

@@ -97,30 +97,32 @@ public class FightTests : GameTest
 		Assert.True(nick.Length <= 12 && System.Math.Abs(int.Parse(w.EnemyCupsLabel.text) - 500) <= 100);
 
 		w.team1cells[1].ChoosePixelMon();
+		Assert.Null(Find<DeckItem>("001"));
 		Find<DeckItem>("000").OnClick();
 		Assert.Equal(new[] { "Leafy", "Flamy" }, T(w.team1cells));
 		Assert.Equal("100", w.team1cells[1].hp.text);
 		Assert.Equal(new[] { 3, 1 }, U.deck);
 
 		var cells = w.team1cells;
-		for (int i = 0; i < 2; i++)
+		var at = cells.Select(c => UICamera.mainCamera.WorldToScreenPoint(c.transform.position)).ToArray();
+		void Touch(Vector3 from, Vector3 to, float hold)
 		{
-			cells[i].gameObject.layer = 5;
-			cells[i].transform.localPosition = cells[i].startPos = new Vector3(300 * i, 0);
-			cells[i].gameObject.AddComponent<BoxCollider>().size = new Vector3(250, 250, 1);
+			Input.SimulateMouse(from, true);
+			PlayerLoop.Seconds(hold);
+			for (int i = 1; i <= 6; i++)
+			{
+				Input.SimulateMouse(Vector3.Lerp(from, to, i / 6f), true);
+				PlayerLoop.Frame();
+			}
+			Input.SimulateMouse(to, false);
+			PlayerLoop.Seconds(0.6f);
 		}
-		var drag = w.gameObject.AddComponent<DragDropMonHandler>();
-		var cam = UICamera.mainCamera;
-		Input.SimulateMouse(cam.WorldToScreenPoint(cells[0].transform.position), true);
-		PlayerLoop.Frame();
-		drag.Drag(cells[0].gameObject, cells[0].startPos);
-		Input.SimulateMouse(cam.WorldToScreenPoint(cells[1].transform.position), true);
-		PlayerLoop.Seconds(0.4f);
-		Assert.Equal(Vector3.zero, cells[1].transform.localPosition);
+		Touch(at[0], at[1], 0.1f);
+		Assert.Equal(new[] { 3, 1 }, U.deck);
+		Touch(at[0], at[0], 0.6f);
+		Touch(at[0], at[1], 0.1f);
 		Assert.Equal(new[] { 1, 3 }, U.deck);
-		drag.Drop();
-		PlayerLoop.Seconds(0.6f);
-		Assert.Equal(new Vector3(300, 0), cells[0].transform.localPosition);
+		Assert.Equal((new Vector3(0, 0), new Vector3(-135, 0)), (cells[0].transform.localPosition, cells[1].transform.localPosition));
 		w.OnOneFight();
 		Assert.Equal(new[] { 1, 3 }, U.deck);
 		Assert.Empty(PlayerLoop.Exceptions);

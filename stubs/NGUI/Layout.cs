@@ -155,7 +155,8 @@ public class UIRoot : MonoBehaviour
 
 /// <summary>
 /// Turns the mouse (button 0) into NGUI events on the colliders of its own layer: OnPress(bool),
-/// OnDrag(Vector2 delta), OnClick when released over the pressed object without a drag.
+/// OnDrag(Vector2 delta), OnLongPress once a press is held half a second without a drag, OnClick when
+/// released over the pressed object without a drag.
 /// </summary>
 [RequireComponent(typeof(Camera))]
 public class UICamera : MonoBehaviour
@@ -166,6 +167,7 @@ public class UICamera : MonoBehaviour
 		public Vector2 delta;
 		public GameObject pressed;
 		public bool dragged;
+		public float pressTime;
 	}
 
 	public static GameObject selectedObject;
@@ -194,6 +196,7 @@ public class UICamera : MonoBehaviour
 		{
 			t.pressed = Raycast(pos);
 			t.dragged = false;
+			t.pressTime = Time.time;
 			selectedObject = t.pressed;
 			Notify(t.pressed, "OnPress", true);
 		}
@@ -201,6 +204,11 @@ public class UICamera : MonoBehaviour
 		{
 			t.dragged = true;
 			Notify(t.pressed, "OnDrag", t.delta);
+		}
+		else if (t.pressed != null && Input.GetMouseButton(0) && !t.dragged && Time.time - t.pressTime >= 0.5f)
+		{
+			t.pressTime = float.MaxValue;
+			Notify(t.pressed, "OnLongPress", null);
 		}
 		if (Input.GetMouseButtonUp(0) && t.pressed != null)
 		{

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -105,10 +106,29 @@ namespace UnityEngine
             var go = new GameObject(name, true) { placeholder = true };
             Type type = typeof(Placeholders).Assembly.GetTypes().FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract);
             if (type != null) go.AddComponent(type);
+            foreach (string[] w in File.ReadAllLines(Resources.FindFile("Prefabs")).Select(l => l.Split(' ')))
+                if (w[0] == name || w[0].StartsWith(name + "/"))
+                    foreach (string part in w.Skip(1)) Give(w[0] == name ? go : go.transform.Find(w[0].Substring(name.Length + 1)).gameObject, part);
             return go;
         }
 
-        /// <summary>Fills a component's empty serialized GameObject/Component fields with child placeholders, TextAsset fields from Resources/&lt;field&gt;.*.</summary>
+        /// <summary>What a prefab gives an object beyond its scripts' fields (Resources/Prefabs.txt: the object, by prefab name
+        /// and child path, then each part): a component (Type) or a value (Type.member=value; GameObject.layer=n).</summary>
+        static void Give(GameObject go, string part)
+        {
+            string[] kv = part.Split('='), tm = kv[0].Split('.');
+            Type type = tm[0] == "GameObject" ? typeof(GameObject) : typeof(Placeholders).Assembly.GetTypes().First(t => t.Name == tm[0] && typeof(Component).IsAssignableFrom(t));
+            object target = type == typeof(GameObject) ? go : go.GetComponent(type);
+            if (kv.Length < 2) return;
+            MemberInfo m = type.GetMember(tm[1])[0];
+            Type mt = m is FieldInfo f ? f.FieldType : ((PropertyInfo)m).PropertyType;
+            float[] n = mt == typeof(Vector3) ? kv[1].Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray() : null;
+            object value = n != null ? new Vector3(n[0], n[1], n[2]) : Convert.ChangeType(kv[1], mt, CultureInfo.InvariantCulture);
+            if (m is FieldInfo fi) fi.SetValue(target, value); else ((PropertyInfo)m).SetValue(target, value);
+        }
+
+        /// <summary>Fills a component's empty serialized GameObject/Component fields with child placeholders (an Animation on its own object),
+        /// TextAsset fields from Resources/&lt;field&gt;.*.</summary>
         internal static void Fill(Component c, int depth)
         {
             foreach (FieldInfo f in Cloner.SerializedFields(c.GetType()))

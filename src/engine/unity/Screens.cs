@@ -150,12 +150,12 @@ namespace engine.unity
             return new Vector3((position.x - Screen.width * 0.5f) * scale, (position.y - Screen.height * 0.5f) * scale, 0f);
         }
 
-        /// <summary>NGUI's setup: root scaled to 2 / activeHeight, orthographic camera of size 1.</summary>
+        /// <summary>NGUI's setup: root scaled to 2 / activeHeight, orthographic camera of size 1 on the UI layer.</summary>
         private static GameObject CreateUiRoot()
         {
             var root = new GameObject("UIRoot");
             root.transform.localScale = Vector3.one * (2f / root.AddComponent<UIRoot>().activeHeight);
-            var cameraObject = new GameObject("Camera");
+            var cameraObject = new GameObject("Camera") { layer = LayerMask.NameToLayer("UI") };
             cameraObject.transform.SetParent(root.transform, false);
             var camera = cameraObject.AddComponent<Camera>();
             camera.orthographic = true;
