@@ -80,7 +80,7 @@ public class FightTests : GameTest
 		w.OnOneFight();
 		Assert.Equal("No creatures", MessageWindow.Get.title.text);
 		MessageWindow.Get.OnOkClick();
-		Assert.NotNull(ChoosePixelmonWindow.Get);
+		Assert.NotNull(Find<ChoosePixelmonWindow>());
 		Assert.Equal(4, U.stats.trainersFight);
 	}
 
@@ -217,6 +217,9 @@ public class FightTests : GameTest
 		return go;
 	}
 
+	/// <summary>
+	/// The fight map's chest groups; its BonusMapController, a scene object there, then starts.
+	/// </summary>
 	static void Map(int count, params int[] spawns)
 	{
 		var spawn = new ChestSpawnPointData { prefab_name = "P", delay = 2 };
@@ -224,6 +227,7 @@ public class FightTests : GameTest
 		var group = new GroupChestSpawnPoint { group_tag = "g", min_chest_count = count, max_chest_count = count };
 		group.list_spawn_point.Add(spawn);
 		FightController.Get.ProcessModeFight.Mapdata = new MapData { groupsChestSpawnPoint = { group } };
+		_ = MonoSingleton<BonusMapController>.Get;
 	}
 
 	[Fact]
@@ -232,7 +236,6 @@ public class FightTests : GameTest
 		Point("P", "g", new Vector3(50, 0, 50));
 		Point("Q", "g", Vector3.zero);
 		Map(1, 1);
-		Assert.NotNull(MonoSingleton<BonusMapController>.Get);
 		var chest = Object.FindObjectsOfType<ChestConfigurator>().Single();
 		Assert.Equal(new Vector3(50, 0, 50), chest.transform.position);
 		Assert.False(chest.chest.activeSelf);
@@ -245,22 +248,31 @@ public class FightTests : GameTest
 		chest.ApplyDamage();
 		chest.photonView.RPC("ImDeathRPC", PhotonTargets.MasterClient);
 		Assert.Equal(boosts + 1, Count(23));
-		var had = new[] { Count(20), Count(23) };
+		var had = new[] { 20, 23 }.ToDictionary(a => a, Count);
 		var pickups = Object.FindObjectsOfType<BonusConfigurator>();
 		Assert.Equal(2, pickups.Length);
-		Assert.All(pickups, p => Assert.Equal(5f, p.GetComponent<Rigidbody>().velocity.y, 3));
-		PlayerLoop.Seconds(0.7f);
+		Rigidbody Rb(int i) => pickups[i].GetComponent<Rigidbody>();
+		(bool, bool, float, float) State(int i) => (Rb(i).useGravity, pickups[i].box.enabled, Rb(i).velocity.y, System.MathF.Round(pickups[i].transform.position.y, 3));
+		PlayerLoop.Seconds(0.25f);
 		Assert.True(chest == null);
-		Assert.All(pickups, p => Assert.Equal((true, 0f, 0f), (p.GetComponent<Rigidbody>().useGravity, p.GetComponent<Rigidbody>().velocity.x, p.GetComponent<Rigidbody>().velocity.z)));
+		Assert.All(new[] { 0, 1 }, i => Assert.Equal((false, false, 5f, 1.35f), State(i)));
+		PlayerLoop.Seconds(0.1f);
+		Assert.All(new[] { 0, 1 }, i => Assert.True(State(i) is (true, true, < 5f, _)));
+		PlayerLoop.Seconds(0.3f);
+		Assert.All(new[] { 0, 1 }, i => Assert.True(Rb(i).velocity.x == 0 && Rb(i).velocity.z == 0 && Rb(i).velocity.y is < 0 and > -1));
 
-		var player = MonoSingleton<MapUnitsController>.Get.MyPlayer;
-		player.transform.position = pickups[0].transform.position;
+		pickups[1].transform.position = pickups[0].transform.position + Vector3.right * 0.9f;
 		PlayerLoop.Frames(2);
-		Assert.True(pickups[0] == null);
-		int id = U.settings.slotArtikulId;
-		Assert.Equal(had[id / 23] + 1, Count(id));
+		Assert.True(pickups[0] != null && pickups[1] != null);
+		pickups[1].transform.position += Vector3.right * 5;
+		MonoSingleton<MapUnitsController>.Get.MyPlayer.transform.position = pickups[0].transform.position;
+		PlayerLoop.Frames(2);
+		Assert.True(pickups[0] == null && pickups[1] != null);
+		int taken = pickups[0].name.StartsWith("BonusCube") ? 20 : 23, other = 43 - taken;
+		Assert.Equal((had[taken] + 1, had[other], taken), (Count(taken), Count(other), U.settings.slotArtikulId));
 		PlayerLoop.Seconds(20);
 		Assert.True(pickups[1] == null);
+		Assert.Equal(had[other], Count(other));
 		Assert.Empty(PlayerLoop.Exceptions);
 	}
 
@@ -269,7 +281,6 @@ public class FightTests : GameTest
 	{
 		for (int i = 0; i < 40; i++) Point("P", "g", new Vector3(i * 10, 0, 0));
 		Map(30, 1, 2);
-		Assert.NotNull(MonoSingleton<BonusMapController>.Get);
 		var chests = Object.FindObjectsOfType<ChestConfigurator>();
 		Assert.Equal(30, chests.Select(c => c.transform.position.x).Distinct().Count());
 		Assert.InRange(chests.Count(c => c.name.StartsWith("ChestSmall")), 3, 12);

@@ -32,6 +32,7 @@ public sealed class MapUnitsController : MonoSingleton<MapUnitsController>
 			{
 				_myPlayer = Instantiate<GameObject>(Resources.Load<GameObject>(PlayerPrefab), Vector3.zero, Quaternion.identity);
 				_myPlayer.name = "Player";
+				_myPlayer.GetComponent<MapUnitsRegistrator>().IsPlayer = true;
 			}
 			return _myPlayer;
 		}

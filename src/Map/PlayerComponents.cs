@@ -48,14 +48,11 @@ public sealed class PlayerComponents : MonoBehaviour
 }
 
 /// <summary>
-/// Marks a unit on the map; the player is the unit that carries PlayerComponents.
+/// Marks a unit on the map; MapUnitsController marks the player's own unit.
 /// </summary>
 public sealed class MapUnitsRegistrator : MonoBehaviour
 {
-	public bool IsPlayer
-	{
-		get { return GetComponent<PlayerComponents>() != null; }
-	}
+	public bool IsPlayer { get; internal set; }
 }
 
 /// <summary>
