@@ -23,9 +23,8 @@ public class FightTests : GameTest
 	{
 		w.OnOneFight();
 		Assert.True(w.fightAnim.isPlaying);
-		PlayerLoop.Seconds(1);
-		w.OnFightCompleteAnimation();
-		Assert.False(FightWindow.IsShowWindow);
+		PlayerLoop.Seconds(1.1f);
+		Assert.True(FightResultWindow.IsShowWindow && !FightWindow.IsShowWindow);
 		return FightResultWindow.Get;
 	}
 
@@ -81,7 +80,7 @@ public class FightTests : GameTest
 		w.OnOneFight();
 		Assert.Equal("No creatures", MessageWindow.Get.title.text);
 		MessageWindow.Get.OnOkClick();
-		Assert.NotNull(ChoosePixelmonWindow.Get);
+		Assert.NotNull(Find<ChoosePixelmonWindow>());
 		Assert.Equal(4, U.stats.trainersFight);
 	}
 
@@ -98,30 +97,32 @@ public class FightTests : GameTest
 		Assert.True(nick.Length <= 12 && System.Math.Abs(int.Parse(w.EnemyCupsLabel.text) - 500) <= 100);
 
 		w.team1cells[1].ChoosePixelMon();
+		Assert.Null(Find<DeckItem>("001"));
 		Find<DeckItem>("000").OnClick();
 		Assert.Equal(new[] { "Leafy", "Flamy" }, T(w.team1cells));
 		Assert.Equal("100", w.team1cells[1].hp.text);
 		Assert.Equal(new[] { 3, 1 }, U.deck);
 
 		var cells = w.team1cells;
-		for (int i = 0; i < 2; i++)
+		var at = cells.Select(c => UICamera.mainCamera.WorldToScreenPoint(c.transform.position)).ToArray();
+		void Touch(Vector3 from, Vector3 to, float hold)
 		{
-			cells[i].gameObject.layer = 5;
-			cells[i].transform.localPosition = cells[i].startPos = new Vector3(300 * i, 0);
-			cells[i].gameObject.AddComponent<BoxCollider>().size = new Vector3(250, 250, 1);
+			Input.SimulateMouse(from, true);
+			PlayerLoop.Seconds(hold);
+			for (int i = 1; i <= 6; i++)
+			{
+				Input.SimulateMouse(Vector3.Lerp(from, to, i / 6f), true);
+				PlayerLoop.Frame();
+			}
+			Input.SimulateMouse(to, false);
+			PlayerLoop.Seconds(0.6f);
 		}
-		var drag = w.gameObject.AddComponent<DragDropMonHandler>();
-		var cam = UICamera.mainCamera;
-		Input.SimulateMouse(cam.WorldToScreenPoint(cells[0].transform.position), true);
-		PlayerLoop.Frame();
-		drag.Drag(cells[0].gameObject, cells[0].startPos);
-		Input.SimulateMouse(cam.WorldToScreenPoint(cells[1].transform.position), true);
-		PlayerLoop.Seconds(0.4f);
-		Assert.Equal(Vector3.zero, cells[1].transform.localPosition);
+		Touch(at[0], at[1], 0.1f);
+		Assert.Equal(new[] { 3, 1 }, U.deck);
+		Touch(at[0], at[0], 0.6f);
+		Touch(at[0], at[1], 0.1f);
 		Assert.Equal(new[] { 1, 3 }, U.deck);
-		drag.Drop();
-		PlayerLoop.Seconds(0.6f);
-		Assert.Equal(new Vector3(300, 0), cells[0].transform.localPosition);
+		Assert.Equal((new Vector3(0, 0), new Vector3(-135, 0)), (cells[0].transform.localPosition, cells[1].transform.localPosition));
 		w.OnOneFight();
 		Assert.Equal(new[] { 1, 3 }, U.deck);
 		Assert.Empty(PlayerLoop.Exceptions);
@@ -216,6 +217,9 @@ public class FightTests : GameTest
 		return go;
 	}
 
+	/// <summary>
+	/// The fight map's chest groups; its BonusMapController, a scene object there, then starts.
+	/// </summary>
 	static void Map(int count, params int[] spawns)
 	{
 		var spawn = new ChestSpawnPointData { prefab_name = "P", delay = 2 };
@@ -223,6 +227,7 @@ public class FightTests : GameTest
 		var group = new GroupChestSpawnPoint { group_tag = "g", min_chest_count = count, max_chest_count = count };
 		group.list_spawn_point.Add(spawn);
 		FightController.Get.ProcessModeFight.Mapdata = new MapData { groupsChestSpawnPoint = { group } };
+		_ = MonoSingleton<BonusMapController>.Get;
 	}
 
 	[Fact]
@@ -231,7 +236,6 @@ public class FightTests : GameTest
 		Point("P", "g", new Vector3(50, 0, 50));
 		Point("Q", "g", Vector3.zero);
 		Map(1, 1);
-		Assert.NotNull(MonoSingleton<BonusMapController>.Get);
 		var chest = Object.FindObjectsOfType<ChestConfigurator>().Single();
 		Assert.Equal(new Vector3(50, 0, 50), chest.transform.position);
 		Assert.False(chest.chest.activeSelf);
@@ -244,22 +248,31 @@ public class FightTests : GameTest
 		chest.ApplyDamage();
 		chest.photonView.RPC("ImDeathRPC", PhotonTargets.MasterClient);
 		Assert.Equal(boosts + 1, Count(23));
-		var had = new[] { Count(20), Count(23) };
+		var had = new[] { 20, 23 }.ToDictionary(a => a, Count);
 		var pickups = Object.FindObjectsOfType<BonusConfigurator>();
 		Assert.Equal(2, pickups.Length);
-		Assert.All(pickups, p => Assert.Equal(5f, p.GetComponent<Rigidbody>().velocity.y, 3));
-		PlayerLoop.Seconds(0.7f);
+		Rigidbody Rb(int i) => pickups[i].GetComponent<Rigidbody>();
+		(bool, bool, float, float) State(int i) => (Rb(i).useGravity, pickups[i].box.enabled, Rb(i).velocity.y, System.MathF.Round(pickups[i].transform.position.y, 3));
+		PlayerLoop.Seconds(0.25f);
 		Assert.True(chest == null);
-		Assert.All(pickups, p => Assert.Equal((true, 0f, 0f), (p.GetComponent<Rigidbody>().useGravity, p.GetComponent<Rigidbody>().velocity.x, p.GetComponent<Rigidbody>().velocity.z)));
+		Assert.All(new[] { 0, 1 }, i => Assert.Equal((false, false, 5f, 1.35f), State(i)));
+		PlayerLoop.Seconds(0.1f);
+		Assert.All(new[] { 0, 1 }, i => Assert.True(State(i) is (true, true, < 5f, _)));
+		PlayerLoop.Seconds(0.3f);
+		Assert.All(new[] { 0, 1 }, i => Assert.True(Rb(i).velocity.x == 0 && Rb(i).velocity.z == 0 && Rb(i).velocity.y is < 0 and > -1));
 
-		var player = MonoSingleton<MapUnitsController>.Get.MyPlayer;
-		player.transform.position = pickups[0].transform.position;
+		pickups[1].transform.position = pickups[0].transform.position + Vector3.right * 0.9f;
 		PlayerLoop.Frames(2);
-		Assert.True(pickups[0] == null);
-		int id = U.settings.slotArtikulId;
-		Assert.Equal(had[id / 23] + 1, Count(id));
+		Assert.True(pickups[0] != null && pickups[1] != null);
+		pickups[1].transform.position += Vector3.right * 5;
+		MonoSingleton<MapUnitsController>.Get.MyPlayer.transform.position = pickups[0].transform.position;
+		PlayerLoop.Frames(2);
+		Assert.True(pickups[0] == null && pickups[1] != null);
+		int taken = pickups[0].name.StartsWith("BonusCube") ? 20 : 23, other = 43 - taken;
+		Assert.Equal((had[taken] + 1, had[other], taken), (Count(taken), Count(other), U.settings.slotArtikulId));
 		PlayerLoop.Seconds(20);
 		Assert.True(pickups[1] == null);
+		Assert.Equal(had[other], Count(other));
 		Assert.Empty(PlayerLoop.Exceptions);
 	}
 
@@ -268,7 +281,6 @@ public class FightTests : GameTest
 	{
 		for (int i = 0; i < 40; i++) Point("P", "g", new Vector3(i * 10, 0, 0));
 		Map(30, 1, 2);
-		Assert.NotNull(MonoSingleton<BonusMapController>.Get);
 		var chests = Object.FindObjectsOfType<ChestConfigurator>();
 		Assert.Equal(30, chests.Select(c => c.transform.position.x).Distinct().Count());
 		Assert.InRange(chests.Count(c => c.name.StartsWith("ChestSmall")), 3, 12);
