@@ -71,14 +71,6 @@ public sealed class LeagueController
 	/// </summary>
 	public PixelmonLevelData GetPixelmonLevelData(PixelMonData mon)
 	{
-		for (int level = CurrentLeague.level; level > 1; level--)
-		{
-			var data = UserPixelmonController.Get.GetPixelmonLevelByLevel(mon.id, level);
-			if (data != null)
-			{
-				return data;
-			}
-		}
-		return UserPixelmonController.Get.GetPixelmonLevelByLevel(mon.id, 1);
+		return UserPixelmonController.Get.GetPixelmonLevelAtMost(mon.id, CurrentLeague.level);
 	}
 }

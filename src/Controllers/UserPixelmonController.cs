@@ -54,6 +54,19 @@ public sealed class UserPixelmonController
 	}
 
 	/// <summary>
+	/// The level data at level, or at the creature's highest level below it.
+	/// </summary>
+	public PixelmonLevelData GetPixelmonLevelAtMost(int pixelmonId, int level)
+	{
+		PixelmonLevelData data;
+		while ((data = GetPixelmonLevelByLevel(pixelmonId, level)) == null && level > 1)
+		{
+			level--;
+		}
+		return data;
+	}
+
+	/// <summary>
 	/// The owned creature's level data, level 1 for one not owned.
 	/// </summary>
 	public PixelmonLevelData GetCurrentLevelPixelmon(int pixelmonId)

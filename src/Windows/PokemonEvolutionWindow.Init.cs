@@ -41,8 +41,7 @@ public partial class PokemonEvolutionWindow
     private void InitToPokemonParameters()
     {
         PixelMonData mon = PixelMonStorageData.Get.GetObjectByKey(_prms.toPokemonId);
-        int level = _fromLevel.level;
-        while ((_toLevel = UserPixelmonController.Get.GetPixelmonLevelByLevel(mon.id, level)) == null && level > 1) level--;
+        _toLevel = UserPixelmonController.Get.GetPixelmonLevelAtMost(mon.id, _fromLevel.level);
         InitPokemon(mon, _toLevel, pokemonTitleLabel, pokemonRarityTitleLabel, pokemonRarityLevelLabel,
             pokemonRariryCubeSprite, pokemonTexture, pokemonElementSprite);
     }

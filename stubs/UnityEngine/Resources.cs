@@ -98,6 +98,8 @@ namespace UnityEngine
     {
         // Arrays: 3 entries (three fight cells a side, three gold cubes); lists: 6 (the result rows of up to six items).
         const int MaxDepth = 4, ArraySize = 3, ListSize = 6;
+        /// <summary>Resources/Prefabs.txt, read once, each line split into its parts.</summary>
+        static string[][] prefabLines;
 
         internal static GameObject Create(string path)
         {
@@ -105,7 +107,7 @@ namespace UnityEngine
             var go = new GameObject(name, true) { placeholder = true };
             Type type = typeof(Placeholders).Assembly.GetTypes().FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract);
             if (type != null) go.AddComponent(type);
-            foreach (string[] w in File.ReadAllLines(Resources.FindFile("Prefabs")).Select(l => l.Split(' ')))
+            foreach (string[] w in prefabLines ??= File.ReadAllLines(Resources.FindFile("Prefabs")).Select(l => l.Split(' ')).ToArray())
                 if (w[0] == name || w[0].StartsWith(name + "/"))
                     foreach (string part in w.Skip(1)) Give(w[0] == name ? go : go.transform.Find(w[0].Substring(name.Length + 1)).gameObject, part);
             return go;
