@@ -190,7 +190,7 @@ public class CatchResultWindow : BaseGameWindow
         return;
     if (UserController.Get.CurrentUser.stats.pokemonsCaught != 1)
         {
-          PixelmonLevelData currentLevelPixelmon = UserPixelmonController.Get.GetCurrentLevelPixelmon(pokemonId);
+          PixelmonLevelData currentLevelPixelmon = UserPixelmonController.Get.GetCurrentLevelPixelmon(ArtikulController.Get.GetPixelMonDataByArtikulId(pokemonId).id);
           if (UserArtikulController.Get.GetUserArtikulCount(pokemonId) >= currentLevelPixelmon.monCount)
             NotifyController.Get.Push(new NotifyData() { type = NotifyType.COMMON, text = LocalizationManager.GetTranslate("ui.notify.pixelmon_can_training") });
         }

@@ -28,7 +28,7 @@ public class ChestConfigurator : Photon.MonoBehaviour {
     }
 
     private void LateUpdate() {
-        // Reveals the chest once the shared time passes; it never hides again.
+        // Reveals the chest once the shared time passes.
         if (!chest.activeSelf && _timeActivate <= Utility.Time) {
             Activate(true);
         }
@@ -94,6 +94,8 @@ public class ChestConfigurator : Photon.MonoBehaviour {
     private void SyncCreateChestRPC(int chestOnMapId, double timeActivate) {
         _timeActivate = timeActivate;
         _chestOnMapId = chestOnMapId;
+        // A frame may have revealed the chest before its time arrived here, so it hides until then.
+        Activate(_timeActivate <= Utility.Time);
         OnCreateChest();
     }
 

@@ -36,8 +36,6 @@ public class ChoosePixelmonWindow : BaseGameWindow
   {
     get
     {
-      if ((UnityEngine.Object) ChoosePixelmonWindow._instance == (UnityEngine.Object) null)
-        ChoosePixelmonWindow._instance = new ChoosePixelmonWindow();
       return ChoosePixelmonWindow._instance;
     }
   }

@@ -526,9 +526,9 @@ public class FightCalculatorWindow : engine.unity.BaseGameWindow
     private void WriteLog()
     {
         string path = Application.dataPath;
-        // In the editor dataPath ends in "Assets", so removing it leaves the project folder. Every
-        // occurrence of the text is removed, not just the last one.
-        path = path.Replace("Assets", string.Empty);
+        // In the editor dataPath ends in "Assets", so removing that ending leaves the project folder.
+        if (path.EndsWith("Assets"))
+            path = path.Substring(0, path.Length - "Assets".Length);
         path = Path.Combine(path, "log_" + (int)Utility.Time + ".txt"); 
 
         // WriteAllLines replaces an existing file, so two runs with the same whole-second time

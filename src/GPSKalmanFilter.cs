@@ -59,8 +59,8 @@ public sealed class GPSKalmanFilter {
 	}
 
 	public void ProcessLocationInfoForMobile(LocationInfo locationInfo) {
-		// Rejected fixes leave the filter state, the stored old position and the timestamp
-		// unchanged.
+		// Rejected fixes leave the timestamp unchanged. A fix too far away becomes the stored old
+		// position and drops the trackers, so the next fix near it seeds them again.
 		if (!IsLocationChangeValidate(locationInfo)) {
 			return;
 		}
@@ -85,9 +85,9 @@ public sealed class GPSKalmanFilter {
 		mLatitudeTracker.update(nextLatitude, variance);
 
 		nextLatitude = locationInfo.longitude;
-		// A degree of longitude shrinks with cos(latitude), e.g. at 60° the variance is half that
-		// of latitude. 0.017453292 converts degrees to radians.
-		variance = accuracy * Math.Cos(locationInfo.latitude * 0.017453292f) * METER_TO_DEG;
+		// A degree of longitude shrinks with cos(latitude), so a metre is more degrees of it, e.g.
+		// at 60° the variance is twice that of latitude. 0.017453292 converts degrees to radians.
+		variance = accuracy / Math.Cos(locationInfo.latitude * 0.017453292f) * METER_TO_DEG;
 
 		if (mLongitudeTracker == null) {
 			mLongitudeTracker = new Kalmen1DFilter(TIME_STEP, COORDINATE_NOISE);	
@@ -131,6 +131,13 @@ public sealed class GPSKalmanFilter {
 		bool locationExist = locationInfo.latitude != 0 && locationInfo.longitude != 0;
 		bool minRouteLength = Math.Abs(locationInfo.latitude - _oldLatitude) > MinDeltaGPS || Math.Abs(locationInfo.longitude - _oldLongitude) > MinDeltaGPS;
 		bool maxRouteLength = Math.Abs(locationInfo.latitude - _oldLatitude) < MaxDeltaGPS && Math.Abs(locationInfo.longitude - _oldLongitude) < MaxDeltaGPS;
+
+		if (locationExist && !maxRouteLength) {
+			_oldLatitude = locationInfo.latitude;
+			_oldLongitude = locationInfo.longitude;
+			mLatitudeTracker = null;
+			mLongitudeTracker = null;
+		}
 
 		return locationExist && minRouteLength && maxRouteLength;
 	}

@@ -146,6 +146,7 @@ public class InitScreen : BaseGameScreen
 	{
 		string deploy_version = args.deploy_version;
 
+        UnsubscribeGetDeployVersion();
         AppVersion.DeployVersion = deploy_version;
         LoadingProgressEventArgs.CacheEvent.progress = 20.0f;
         LoadingProgressEventArgs.CacheEvent.message = "Init Data";
@@ -230,6 +231,12 @@ public class InitScreen : BaseGameScreen
         StorageController.Get.Unsubscribe(InitDataError, StorageController.StatusEvent.LOADING_DATA_ERROR);
         StorageController.Get.Unsubscribe(InitDataError, StorageController.StatusEvent.INIT_DATA_ERROR);
         StorageController.Get.Unsubscribe(InitDataComplete, StorageController.StatusEvent.INIT_DATA_COMPLETE);
+        MessageWindow.Show(new MessageWindowParams("Init data error! Try Again", string.Empty, string.Empty,
+            () =>
+            {
+                InitData();
+            }, "OK", null, "CANCEL",
+            MessageWindowParams.MessageWndType.MESSAGE_ONLY_TYPE, KeyCode.None, WindowController.GameEvent.UNUSED, -1));
     }
     
     void InitDataComplete()

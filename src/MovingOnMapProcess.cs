@@ -136,11 +136,13 @@ public sealed class MovingOnMapProcess : BaseProcess
 		Vector3 oldPositionPlayerOnMap = _data.PlayerTransformForGPS.position;
 		float startMovingTime = Time.time;
 		
-		// A new segment starts where the current one ends, not where the player is now.
-		if (_currentMovingData != null)
+		// A new segment starts where the last queued (or else the current) one ends, not where the
+		// player is now.
+		MovingDataStruct lastMovingData = _queueMovingData.Count != 0 ? _queueMovingData.Last() : _currentMovingData;
+		if (lastMovingData != null)
 		{
-			oldPositionPlayerOnMap = _currentMovingData.NewPositionPlayerOnMap;
-			startMovingTime = _currentMovingData.EndMovingTime;
+			oldPositionPlayerOnMap = lastMovingData.NewPositionPlayerOnMap;
+			startMovingTime = lastMovingData.EndMovingTime;
 		}
 		
 		// Map X/Y become world x/z, and the height is kept.

@@ -456,6 +456,7 @@ public class UIAR : MonoBehaviour
         }
         if (!fileExist)
         {
+            ButtonCameraScreenShot.SetActive(true);
             yield break;
         }
 
@@ -465,6 +466,8 @@ public class UIAR : MonoBehaviour
         }
         catch (Exception)
         {
+            ButtonCameraScreenShot.SetActive(true);
+            yield break;
         }
         try
         {

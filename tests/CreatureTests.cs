@@ -230,6 +230,10 @@ public class CreatureTests : GameTest
 		Assert.True(File.Exists(shot));
 		Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, Path.GetFileName(shot))));
 		Assert.Equal(1, UserController.Get.ScreenShotNum);
+		// A capture that fails (a folder in the way of its file) still brings the button back.
+		Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "Pixelmon_screenshot_1.png"));
+		bar.OnCameraScreenShotBtnClick();
+		Until(() => bar.ButtonCameraScreenShot.activeSelf);
 		Assert.Empty(PlayerLoop.Exceptions);
 		File.Delete(shot);
 		if (!hadStorage) Directory.Delete("/storage", true);

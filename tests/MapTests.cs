@@ -222,8 +222,25 @@ public class MapTests : GameTest
 	{
 		int accepted = 0;
 		D.rawMovement.CallbackChangeLocation += (m, t) => accepted++;
-		foreach (double north in new[] { 0, 0.5, 1.5, 1121.5, 1101.5 }) Fix(north);
-		Assert.Equal(3, accepted);
+		foreach (double north in new[] { 0, 0.5, 1.5, 1121.5, 1101.5, 2500, 2505 }) Fix(north);
+		Assert.Equal(4, accepted);
+	}
+
+	[Fact]
+	public void FixesQueuedDuringASegmentPlayOnFromEachOther()
+	{
+		Fix(0, 3f);
+		Fix(7, 0.5f);
+		Fix(14, 2f);
+		Fix(21);
+		float last = Pos.z;
+		for (int i = 0; i < 300; i++)
+		{
+			PlayerLoop.Frame();
+			Assert.True(Pos.z >= last - 0.01f, Pos.z + " after " + last);
+			last = Pos.z;
+		}
+		Assert.InRange(last, 18f, 27f);
 	}
 
 	[Fact]

@@ -95,4 +95,39 @@ public class StartTests : GameTest
 		Assert.Contains("OpenURL: market://details?id=com.example.app", output.ToString());
 		Until(() => MapScreen.Get.IsActive);
 	}
+
+	[Fact]
+	public void DeployAndDataErrorsAskToTryAgainAndOkRetriesOnce()
+	{
+		int port = new Uri(Environment.GetEnvironmentVariable("HTTP_PROXY")).Port;
+		string bad = Path.Combine(Application.persistentDataPath, "..", "bad_server");
+		Directory.CreateDirectory(Path.Combine(bad, "deploy"));
+		foreach (string name in new[] { "server.json", "custom_settings.json", "tickets.json" })
+			File.Copy(Path.Combine(DataDir, name), Path.Combine(bad, name), true);
+		File.Delete(Path.Combine(bad, "deploy", "version.txt"));
+		var steps = new List<string>();
+		Action<LoadingProgressEventArgs> record = a => steps.Add(a.message);
+		LoadingProgressEvent.GlobalSubscribe(record);
+		PlayerLoop.Reset();
+		GameServer.Start(port, bad);
+		try
+		{
+			SceneManager.LoadScene("Init");
+			Until(() => MessageWindow.IsShowWindow);
+			Assert.Equal("Get deploy version error! Try Again", MessageWindow.Get.text.text);
+			File.WriteAllText(Path.Combine(bad, "deploy", "version.txt"), "14.13");
+			MessageWindow.Get.OnOkClick();
+			Until(() => MessageWindow.IsShowWindow);
+			Assert.Equal("Init data error! Try Again", MessageWindow.Get.text.text);
+			GameServer.Start(port, DataDir);
+			MessageWindow.Get.OnOkClick();
+			Until(() => MapScreen.Get.IsActive);
+		}
+		finally
+		{
+			LoadingProgressEvent.GlobalUnsubscribe(record);
+			GameServer.Start(port, DataDir);
+		}
+		Assert.Equal(new[] { "Networking...", "Get Deploy", "Get Deploy", "Init Data", "Start Game" }, steps);
+	}
 }
