@@ -69,9 +69,9 @@ public sealed class AstralTwinController {
 	#endregion
 
 	public bool StartAstralTwin() {
-		var consumableNightEye = ArtikulController.Get.GetAstralTwinConsumableData();
+		var astralTwinConsumable = ArtikulController.Get.GetAstralTwinConsumableData();
 		// With no consumable left, the shop opens and nothing is spent.
-		if(UserArtikulController.Get.GetUserArtikulCount(consumableNightEye.id) <= 0) {
+		if(UserArtikulController.Get.GetUserArtikulCount(astralTwinConsumable.id) <= 0) {
 			ShopWindow.Show(ShopItemsBlockType.ASTRAL_TWIN);
 			return false;
 		}
@@ -85,14 +85,14 @@ public sealed class AstralTwinController {
 		NotifyController.Get.Push(dataNotify);
 
 		// One item is spent before activation; nothing below refunds it.
-		UserArtikulController.Get.AddUserArtikulByArtikulId(consumableNightEye.id, -1);
+		UserArtikulController.Get.AddUserArtikulByArtikulId(astralTwinConsumable.id, -1);
 
 		_playerController.SetActiveConsumableAtsralDouble(true);
         if (UIMap.Get != null) {
             UIMap.Get.UpdateControl();
         }
         // lifeTime is counted in seconds, since Update subtracts 1 per one-second tick.
-        astralTwinTimer = consumableNightEye.lifeTime;
+        astralTwinTimer = astralTwinConsumable.lifeTime;
 		MainUpdateOneSecond.GlobalSubscribe(Update, false);
 		isAstralTwinActive = true;
 

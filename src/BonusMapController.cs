@@ -27,21 +27,21 @@ public class BonusMapController : MonoSingleton<BonusMapController> {
             return;
         }
         MapData mapData = FightController.Get.ProcessModeFight.Mapdata;
-        foreach (var json in spawnPoint) {
-            BonusMapPoint bonusOnMarkerComponent = json.GetComponent<BonusMapPoint>();
+        foreach (var pointObject in spawnPoint) {
+            BonusMapPoint bonusOnMarkerComponent = pointObject.GetComponent<BonusMapPoint>();
             // A point joins a group when its groupId matches the group tag and its object name
             // matches a configured prefab_name.
             foreach (var item in mapData.groupsChestSpawnPoint) {
                 if (bonusOnMarkerComponent.groupId.Equals(item.group_tag)) {
-                    foreach (var group in item.list_spawn_point) {
-                        if (!json.name.Equals(group.prefab_name)) {
+                    foreach (var pointData in item.list_spawn_point) {
+                        if (!pointObject.name.Equals(pointData.prefab_name)) {
                             continue;
                         }
-                        bonusOnMarkerComponent.delay = group.delay;
+                        bonusOnMarkerComponent.delay = pointData.delay;
                         bonusOnMarkerComponent.chestSpawntData = new List<ChestSpawnData>();
-                        foreach (var spawnData in group.chest_spawn_ids) {
+                        foreach (var chestSpawnId in pointData.chest_spawn_ids) {
                             // The indexer throws if a chest_spawn_id is missing from the storage.
-                            ChestSpawnData newSpawnData = ChestBuyStorageData.Get.Data[spawnData];
+                            ChestSpawnData newSpawnData = ChestBuyStorageData.Get.Data[chestSpawnId];
                             bonusOnMarkerComponent.chestSpawntData.Add(newSpawnData);                            
                         }
                         if (_spawnPoints.ContainsKey(item)) {

@@ -52,11 +52,11 @@ public sealed class CameraInputProcess : BaseProcess
 		mouseScreenPosition *= _data.screenAspect;
 		mouseScreenPosition -= _data.centerScreen;
 
-		Vector3 centerThan = mouseScreenPosition - playerScreenPosition;
+		Vector3 pointerOffset = mouseScreenPosition - playerScreenPosition;
 
 		// Angle of the pointer around the player on screen. Atan2 gives -180..180, and the shift
 		// moves it to 0..360.
-		float angle = Mathf.Atan2(centerThan.x, centerThan.y) * Mathf.Rad2Deg + 180.0f;
+		float angle = Mathf.Atan2(pointerOffset.x, pointerOffset.y) * Mathf.Rad2Deg + 180.0f;
 
 		float sign;
 

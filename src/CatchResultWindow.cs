@@ -25,7 +25,7 @@ public class CatchResultWindow : BaseGameWindow
   private CatchResultWindowParameters prms;
   private GameObject mon3d;
 
-  private static CatchResultWindow _instance = (CatchResultWindow) null;
+  private static CatchResultWindow _instance = null;
 
   public static CatchResultWindow Get
   {
@@ -39,7 +39,7 @@ public class CatchResultWindow : BaseGameWindow
   {
     get
     {
-      if ((UnityEngine.Object) CatchResultWindow._instance != (UnityEngine.Object) null)
+      if (CatchResultWindow._instance != null)
         return CatchResultWindow._instance.IsShow;
       else
         return false;
@@ -52,13 +52,13 @@ public class CatchResultWindow : BaseGameWindow
   /// </summary>
   public static void Show(CatchResultWindowParameters prms = null)
   {
-    if ((UnityEngine.Object) CatchResultWindow._instance != (UnityEngine.Object) null)
+    if (CatchResultWindow._instance != null)
       return;
     CatchResultWindow baseWindow = BaseWindow.Load("CatchResultWindow") as CatchResultWindow;
     baseWindow.Params.needFader = true;
     baseWindow.Params.allowTouchOutside = false;
     baseWindow.Params.queueType = WindowQueue.Type.New;
-    baseWindow.InternalShow((object) prms);
+    baseWindow.InternalShow(prms);
   }
 
   public static void HideWindow()
@@ -79,15 +79,15 @@ public class CatchResultWindow : BaseGameWindow
     // A PokemonId of 0 means no creature, and the labels keep their prefab contents.
     if (this.prms != null && this.prms.PokemonId != 0)
     {
-      this.essentialCount.text = string.Format("+{0}", (object) this.prms.essentialCount);
+      this.essentialCount.text = string.Format("+{0}", this.prms.essentialCount);
       PixelMonData pixelMonDataByArtikulId = ArtikulController.Get.GetPixelMonDataByArtikulId(this.prms.PokemonId);
       this.PokemonName.text = LocalizationManager.GetTranslate(pixelMonDataByArtikulId.title);
       this.PokemonIcon.mainTexture = Resources.Load(pixelMonDataByArtikulId.iconName) as Texture;
       PixelmonLevelData monLevel = UserPixelmonController.Get.GetCurrentLevelPixelmon(pixelMonDataByArtikulId.id);
       this.Health.text = monLevel.hp.ToString();
       this.Damage.text = monLevel.damage.ToString();
-      this.Element.mainTexture = Resources.Load(Path.Combine(ImageDefinitions.PathToElements, ((object) ArtikulController.Get.GetPixelmonElementTypeByID(pixelMonDataByArtikulId.id)).ToString())) as Texture;
-      this.rarity.text = LocalizationManager.GetTranslate(string.Format("rarity_type_{0}", (object) pixelMonDataByArtikulId.rarityType));
+      this.Element.mainTexture = Resources.Load(Path.Combine(ImageDefinitions.PathToElements, ArtikulController.Get.GetPixelmonElementTypeByID(pixelMonDataByArtikulId.id).ToString())) as Texture;
+      this.rarity.text = LocalizationManager.GetTranslate(string.Format("rarity_type_{0}", pixelMonDataByArtikulId.rarityType));
       // Common colour is the fallback for any rarity not listed in the switch.
       Color color = DeckItem.RarityCommon;
       switch (pixelMonDataByArtikulId.rarityType)
@@ -110,39 +110,36 @@ public class CatchResultWindow : BaseGameWindow
         GameObject original = Resources.Load<GameObject>("Prefabs/PokemonCatcherField/PokemonResult");
         // The holder is spawned at y = 10000, and the model is offset inside it by the per-id
         // values below.
-        GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(original, new Vector3(0.0f, 10000f, 0.0f), Quaternion.identity) as GameObject;
+        GameObject holder = UnityEngine.Object.Instantiate<GameObject>(original, new Vector3(0.0f, 10000f, 0.0f), Quaternion.identity);
         string sourcePath = Path.Combine(PrefabDefinitions.PathToPixelMons, pixelMonDataByArtikulId.prefabName);
-        GameObject gameObject2 = UnityEngine.Object.Instantiate(Resources.Load(sourcePath) as GameObject, Vector3.zero, new Quaternion()) as GameObject;
-        gameObject2.transform.SetParent(gameObject.transform);
-        float position1 = this.GetPokemonYPosition(pixelMonDataByArtikulId.id);
-        float position2 = this.GetPokemonZPosition(pixelMonDataByArtikulId.id);
+        GameObject model = UnityEngine.Object.Instantiate(Resources.Load(sourcePath) as GameObject, Vector3.zero, new Quaternion());
+        model.transform.SetParent(holder.transform);
+        float yPosition = this.GetPokemonYPosition(pixelMonDataByArtikulId.id);
+        float zPosition = this.GetPokemonZPosition(pixelMonDataByArtikulId.id);
         // For example, id 12 gives local (0, -2.5, 7) and id 69 gives (0, -1.7, 8). The 180° Y
         // turn makes the model face back along -Z.
-        gameObject2.transform.localPosition = new Vector3(0.0f, position1, position2);
-        gameObject2.transform.localEulerAngles = new Vector3(0.0f, 180f, 0.0f);
-        NGUITools.SetLayer(gameObject2, LayerMask.NameToLayer("PokemonCatchPokeball"));
+        model.transform.localPosition = new Vector3(0.0f, yPosition, zPosition);
+        model.transform.localEulerAngles = new Vector3(0.0f, 180f, 0.0f);
+        NGUITools.SetLayer(model, LayerMask.NameToLayer("PokemonCatchPokeball"));
         // mon3d holds the holder, not the model, so hiding or destroying it covers both.
-        this.mon3d = gameObject;
+        this.mon3d = holder;
         this.PokemonIcon.gameObject.SetActive(false);
-        MapGamePoint component = gameObject2.GetComponent<MapGamePoint>();
-        PixelMonPoint pixelMonPoint = component as PixelMonPoint;
+        MapGamePoint mapGamePoint = model.GetComponent<MapGamePoint>();
         // The shader is swapped before MapGamePoint is destroyed, because meshContainer is reached
         // through that component. Destroy only takes effect at the end of the frame, so each
         // component is also disabled now.
-        Utility.SetShaderRecursive(component.meshContainer.transform, Shader.Find("Unlit/Texture"));
-        component.unknowContainer.SetActive(false);
-        component.enabled = false;
-        UnityEngine.Object.Destroy((UnityEngine.Object) component);
-        MapUnitsRegistrator component2 = gameObject2.GetComponent<MapUnitsRegistrator>();
-        component2.enabled = false;
-        UnityEngine.Object.Destroy((UnityEngine.Object) component2);
-        SphereCollider component3 = gameObject2.GetComponent<SphereCollider>();
-        UnityEngine.Object.Destroy((UnityEngine.Object) component3);
+        Utility.SetShaderRecursive(mapGamePoint.meshContainer.transform, Shader.Find("Unlit/Texture"));
+        mapGamePoint.unknowContainer.SetActive(false);
+        mapGamePoint.enabled = false;
+        UnityEngine.Object.Destroy(mapGamePoint);
+        MapUnitsRegistrator unitsRegistrator = model.GetComponent<MapUnitsRegistrator>();
+        unitsRegistrator.enabled = false;
+        UnityEngine.Object.Destroy(unitsRegistrator);
+        UnityEngine.Object.Destroy(model.GetComponent<SphereCollider>());
       }
       // Only wide screens get these fixed anchor offsets and font sizes. Other screens keep the
       // prefab layout.
-      bool isWideScreen = ScreenController.Get.IsWideScreen;
-      if (isWideScreen)
+      if (ScreenController.Get.IsWideScreen)
       {
         this.Title1.topAnchor.Set(1f, -13f);
         this.Title1.bottomAnchor.Set(1f, -163f);
@@ -174,12 +171,12 @@ public class CatchResultWindow : BaseGameWindow
     int pokemonId = this.prms != null ? this.prms.PokemonId : 0;
     CheckInternetConnectionController.Unsubscribe<CheckInternetConnectionController.EventType>(CheckInternetConnectionController.EventType.INTERNET_APPEARED, new Action(this.OnInternetAppeared));
     CheckInternetConnectionController.Unsubscribe<CheckInternetConnectionController.EventType>(CheckInternetConnectionController.EventType.INTERNET_LOST, new Action(this.OnInternetLost));
-    CatchResultWindow._instance = (CatchResultWindow) null;
+    CatchResultWindow._instance = null;
     base.OnHide();
-    if ((UnityEngine.Object) this.mon3d != (UnityEngine.Object) null)
+    if (this.mon3d != null)
     {
-      UnityEngine.Object.Destroy((UnityEngine.Object) this.mon3d);
-      this.mon3d = (GameObject) null;
+      UnityEngine.Object.Destroy(this.mon3d);
+      this.mon3d = null;
     }
     // With no creature nothing is notified. After the first catch no notify is ever pushed. From
     // then on, a notify is pushed once the owned count reaches the monCount of the creature's
@@ -201,13 +198,13 @@ public class CatchResultWindow : BaseGameWindow
   /// </summary>
   private void OnInternetAppeared()
   {
-    if ((UnityEngine.Object) this.mon3d != (UnityEngine.Object) null)
+    if (this.mon3d != null)
       this.mon3d.SetActive(true);
   }
 
   private void OnInternetLost()
   {
-    if ((UnityEngine.Object) this.mon3d != (UnityEngine.Object) null)
+    if (this.mon3d != null)
       this.mon3d.SetActive(false);
   }
 
@@ -222,15 +219,15 @@ public class CatchResultWindow : BaseGameWindow
   /// </summary>
   public void OnEssentialClick()
   {
-    MessageWindow.Show(new MessageWindowParams(LocalizationManager.GetTranslate("window.info.essential.text"), LocalizationManager.GetTranslate("window.info.essential.title"), string.Empty, new Action(this.OnMessageOkClick), "OK", (Action) null, "CANCEL", MessageWindowParams.MessageWndType.MESSAGE_ONLY_TYPE, KeyCode.None, WindowController.GameEvent.UNUSED, -1));
-    if (!((UnityEngine.Object) this.mon3d != (UnityEngine.Object) null))
+    MessageWindow.Show(new MessageWindowParams(LocalizationManager.GetTranslate("window.info.essential.text"), LocalizationManager.GetTranslate("window.info.essential.title"), string.Empty, new Action(this.OnMessageOkClick), "OK", null, "CANCEL", MessageWindowParams.MessageWndType.MESSAGE_ONLY_TYPE, KeyCode.None, WindowController.GameEvent.UNUSED, -1));
+    if (this.mon3d == null)
       return;
     this.mon3d.SetActive(false);
   }
 
   public void OnMessageOkClick()
   {
-    if (!((UnityEngine.Object) this.mon3d != (UnityEngine.Object) null))
+    if (this.mon3d == null)
       return;
     this.mon3d.SetActive(true);
   }

@@ -46,14 +46,14 @@ public class ChoosePixelmonWindow : BaseGameWindow
   /// </summary>
   public static void Show(ChoosePixelmonWindowParams showParams = null)
   {
-    if ((UnityEngine.Object) ChoosePixelmonWindow._instance != (UnityEngine.Object) null)
+    if (ChoosePixelmonWindow._instance != null)
       return;
     ChoosePixelmonWindow._instance = BaseWindow.Load("ChoosePixelmonWindow") as ChoosePixelmonWindow;
     ChoosePixelmonWindow._instance.Params.queueType = WindowQueue.Type.New;
     ChoosePixelmonWindow._instance.Params.needFader = true;
     ChoosePixelmonWindow._instance.Params.isModal = true;
     ChoosePixelmonWindow._instance.Params.allowTouchOutside = false;
-    ChoosePixelmonWindow._instance.InternalShow((object) showParams);
+    ChoosePixelmonWindow._instance.InternalShow(showParams);
   }
 
   /// <summary>
@@ -68,7 +68,7 @@ public class ChoosePixelmonWindow : BaseGameWindow
   public override void OnHide()
   {
     base.OnHide();
-    ChoosePixelmonWindow._instance = (ChoosePixelmonWindow) null;
+    ChoosePixelmonWindow._instance = null;
   }
 
   /// <summary>
@@ -85,16 +85,16 @@ public class ChoosePixelmonWindow : BaseGameWindow
     {
       if (!savedPixelmonDeck.Contains(data) && !showParams.exceptionList.Exists(f => f.pixelMon.id == data.id))
       {
-        GameObject gameObject = NGUITools.AddChild(this.table.gameObject, this.template.gameObject);
+        GameObject itemObject = NGUITools.AddChild(this.table.gameObject, this.template.gameObject);
         // The name is zero-padded, so item 7 becomes "007" and name order matches creation order
         // up to 999.
-        gameObject.name = string.Format("{0:000}", (object) this._itemCount++);
-        DeckItem component = gameObject.GetComponent<DeckItem>();
-        component.SetData(data, showParams.okBtnCallback, false);
+        itemObject.name = string.Format("{0:000}", this._itemCount++);
+        DeckItem deckItem = itemObject.GetComponent<DeckItem>();
+        deckItem.SetData(data, showParams.okBtnCallback, false);
         if (showParams.pixelmonToSwitch != null)
-          component.SetCpToCmp(showParams.pixelmonToSwitch.level.combatPower);
-        this._items.Add(component);
-        NGUITools.SetActive(gameObject, true);
+          deckItem.SetCpToCmp(showParams.pixelmonToSwitch.level.combatPower);
+        this._items.Add(deckItem);
+        NGUITools.SetActive(itemObject, true);
       }
     }
     this.table.Reposition();

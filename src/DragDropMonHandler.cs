@@ -25,7 +25,7 @@ public class DragDropMonHandler : MonoBehaviour
     }
   }
 
-  private static DragDropMonHandler _instance = (DragDropMonHandler) null;
+  private static DragDropMonHandler _instance = null;
 
   private void Awake()
   {
@@ -56,7 +56,7 @@ public class DragDropMonHandler : MonoBehaviour
   /// </summary>
   private void Update()
   {
-    if ((Object) this._targetTransform == (Object) null || (Object) this._targetParentTransform == (Object) null)
+    if (this._targetTransform == null || this._targetParentTransform == null)
       return;
     if (this._resetTweener != null)
       return;
@@ -78,19 +78,19 @@ public class DragDropMonHandler : MonoBehaviour
   private void CheckCollisions()
   {
     Ray ray = new Ray(this._targetTransform.position, this._targetTransform.forward);
-    LayerMask mask = (LayerMask) (1 << LayerMask.NameToLayer("UI"));
-    RaycastHit[] raycastHitArray = Physics.RaycastAll(ray, 100f, (int) mask);
+    LayerMask mask = 1 << LayerMask.NameToLayer("UI");
+    RaycastHit[] raycastHitArray = Physics.RaycastAll(ray, 100f, mask);
     if (raycastHitArray.Length == 0)
       return;
     foreach (RaycastHit hitInfo in raycastHitArray)
     {
-      GameObject gameObject = hitInfo.collider.gameObject;
-      if (!((Object) gameObject == (Object) this._targetTransform.gameObject))
+      GameObject hitObject = hitInfo.collider.gameObject;
+      if (!(hitObject == this._targetTransform.gameObject))
       {
-        FightCell component = gameObject.GetComponent<FightCell>();
-        if ((Object) component != (Object) null && component.PixelMonData.team == 1 && (Object) this._swapTo == (Object) null)
+        FightCell fightCell = hitObject.GetComponent<FightCell>();
+        if (fightCell != null && fightCell.PixelMonData.team == 1 && this._swapTo == null)
         {
-          this.SwapTarget(gameObject);
+          this.SwapTarget(hitObject);
           break;
         }
       }
@@ -102,7 +102,7 @@ public class DragDropMonHandler : MonoBehaviour
     if (this._resetTweener == null)
       return;
     this._resetTweener.Kill(true);
-    this._resetTweener = (Tweener) null;
+    this._resetTweener = null;
   }
 
   private void UpdateDepth(bool up)
@@ -115,16 +115,16 @@ public class DragDropMonHandler : MonoBehaviour
   /// </summary>
   private void ResetTarget()
   {
-    this._resetTweener = this._targetTransform.DOLocalMove(this._startPos, 0.5f, false).OnComplete<Tweener>((TweenCallback) (() => this.OnResetTarget()));
+    this._resetTweener = this._targetTransform.DOLocalMove(this._startPos, 0.5f, false).OnComplete<Tweener>(() => this.OnResetTarget());
   }
 
   private void OnResetTarget()
   {
     this.UpdateDepth(false);
     this._targetTransform.localPosition = this._startPos;
-    this._targetTransform = (Transform) null;
-    this._targetParentTransform = (Transform) null;
-    this._resetTweener = (Tweener) null;
+    this._targetTransform = null;
+    this._targetParentTransform = null;
+    this._resetTweener = null;
   }
 
   /// <summary>
@@ -136,17 +136,17 @@ public class DragDropMonHandler : MonoBehaviour
     this._swapTo = swapTo;
     this._swapPos = this._startPos;
     this._startPos = swapTo.transform.localPosition;
-    Tweener tweener = this._swapTo.transform.DOLocalMove(this._swapPos, 0.3f, false).OnComplete<Tweener>((TweenCallback) (() => this.OnSwapTarget()));
+    this._swapTo.transform.DOLocalMove(this._swapPos, 0.3f, false).OnComplete<Tweener>(() => this.OnSwapTarget());
   }
 
   private void OnSwapTarget()
   {
-    FightCell component1 = this._targetTransform.GetComponent<FightCell>();
-    FightCell component2 = this._swapTo.GetComponent<FightCell>();
-    component1.SetStartPos(this._startPos);
-    component2.SetStartPos(this._swapPos);
-    FightWindow.Get.SwapCells(component1, component2);
-    this._swapTo = (GameObject) null;
+    FightCell draggedCell = this._targetTransform.GetComponent<FightCell>();
+    FightCell swapToCell = this._swapTo.GetComponent<FightCell>();
+    draggedCell.SetStartPos(this._startPos);
+    swapToCell.SetStartPos(this._swapPos);
+    FightWindow.Get.SwapCells(draggedCell, swapToCell);
+    this._swapTo = null;
   }
 
 

@@ -7,7 +7,7 @@ using UnityEngine;
 [GameWindowParams(BaseGameWindowType.FaderWindow)]
 public class FaderWindow : BaseGameWindow
 {
-  private static FaderWindow _instance = (FaderWindow) null;
+  private static FaderWindow _instance = null;
 
   public static FaderWindow Get
   {
@@ -21,7 +21,7 @@ public class FaderWindow : BaseGameWindow
   {
     get
     {
-      if ((UnityEngine.Object) FaderWindow._instance != (UnityEngine.Object) null)
+      if (FaderWindow._instance != null)
         return FaderWindow._instance.IsShow;
       else
         return false;
@@ -33,13 +33,13 @@ public class FaderWindow : BaseGameWindow
   /// </summary>
   public static void Show()
   {
-    if ((UnityEngine.Object) FaderWindow._instance != (UnityEngine.Object) null)
+    if (FaderWindow._instance != null)
       return;
     FaderWindow baseWindow = BaseWindow.Load("FaderWindow") as FaderWindow;
     baseWindow.Params.needFader = true;
     baseWindow.Params.allowTouchOutside = false;
     baseWindow.Params.queueType = WindowQueue.Type.Top;
-    baseWindow.InternalShow((object) null);
+    baseWindow.InternalShow(null);
   }
 
   public static void HideWindow()
@@ -57,7 +57,7 @@ public class FaderWindow : BaseGameWindow
 
   public override void OnHide()
   {
-    FaderWindow._instance = (FaderWindow) null;
+    FaderWindow._instance = null;
     base.OnHide();
   }
 }

@@ -8,7 +8,7 @@ using UnityEngine;
 [GameWindowParams(BaseGameWindowType.FarmWindow)]
 public class FarmWindow : BaseGameWindow
 {
-  private static FarmWindow _instance = (FarmWindow) null;
+  private static FarmWindow _instance = null;
 
   public static FarmWindow Get
   {
@@ -22,7 +22,7 @@ public class FarmWindow : BaseGameWindow
   {
     get
     {
-      if ((UnityEngine.Object) FarmWindow._instance != (UnityEngine.Object) null)
+      if (FarmWindow._instance != null)
         return FarmWindow._instance.IsShow;
       else
         return false;
@@ -31,13 +31,13 @@ public class FarmWindow : BaseGameWindow
 
   public static void Show()
   {
-    if ((UnityEngine.Object) FarmWindow._instance != (UnityEngine.Object) null)
+    if (FarmWindow._instance != null)
       return;
     FarmWindow baseWindow = BaseWindow.Load("FarmWindow") as FarmWindow;
     baseWindow.Params.needFader = true;
     baseWindow.Params.allowTouchOutside = false;
     baseWindow.Params.queueType = WindowQueue.Type.New;
-    baseWindow.InternalShow((object) null);
+    baseWindow.InternalShow(null);
   }
 
   public static void HideWindow()
@@ -55,7 +55,7 @@ public class FarmWindow : BaseGameWindow
 
   public override void OnHide()
   {
-    FarmWindow._instance = (FarmWindow) null;
+    FarmWindow._instance = null;
     base.OnHide();
   }
 

@@ -350,16 +350,16 @@ public class FightCalculatorWindow : engine.unity.BaseGameWindow
             for (int i = 0; i < listTeam1.Count; i++)
             {
                 var mon1 = listTeam1[i];
-                var trainer2 = listTeam2[i];
+                var mon2 = listTeam2[i];
 
                 // if one of them was win pass
-                if (mon1.isWin || trainer2.isWin)
+                if (mon1.isWin || mon2.isWin)
                 {
                     continue;
                 }
 
                 //hit
-                this.PairHit(mon1, trainer2, stepCounter++);
+                this.PairHit(mon1, mon2, stepCounter++);
             }
 
             //check wins

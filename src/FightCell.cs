@@ -52,14 +52,14 @@ public class FightCell : MonoBehaviour
   /// </summary>
   public void ChoosePixelMon()
   {
-    if ((Object) FightWindow.Get != (Object) null && FightWindow.Get.fightAnim.isPlaying)
+    if (FightWindow.Get != null && FightWindow.Get.fightAnim.isPlaying)
       return;
     ChoosePixelmonWindow.Show(new ChoosePixelmonWindowParams(FightWindow.Get.listTeam1, new System.Action<PixelMonData>(this.SetFightData), this._pixelmonData));
   }
 
   public void PixelMonInfo()
   {
-    if ((Object) FightWindow.Get != (Object) null && FightWindow.Get.fightAnim.isPlaying)
+    if (FightWindow.Get != null && FightWindow.Get.fightAnim.isPlaying)
       return;
     PokemonInfoWindow.Show(new PokemonInfoWindowParams() { id = this._pixelmonData.pixelMon.id, canUpgrade = false, levelData = this._pixelmonData.level });
   }
@@ -68,12 +68,12 @@ public class FightCell : MonoBehaviour
   /// Callback from ChoosePixelmonWindow. FightWindow is told about the old creature before it is
   /// overwritten. Stats are then reloaded at the user's current level for the new one.
   /// </summary>
-  private void SetFightData(PixelMonData pmFd)
+  private void SetFightData(PixelMonData newPixelMon)
   {
     if (this._pixelmonData != null)
     {
-      FightWindow.Get.ReplacePixelmon(this._pixelmonData.pixelMon, pmFd);
-      this._pixelmonData.pixelMon = pmFd;
+      FightWindow.Get.ReplacePixelmon(this._pixelmonData.pixelMon, newPixelMon);
+      this._pixelmonData.pixelMon = newPixelMon;
       PixelmonLevelData currentLevelPixelmon = UserPixelmonController.Get.GetCurrentLevelPixelmon(this._pixelmonData.pixelMon.id);
       this._pixelmonData.HP = currentLevelPixelmon.hp;
       this._pixelmonData.damage = currentLevelPixelmon.damage;
@@ -88,7 +88,7 @@ public class FightCell : MonoBehaviour
     this.icon.mainTexture = Resources.Load(monData.iconName) as Texture;
     this.hp.text = this._pixelmonData.HP.ToString();
     this.damage.text = this._pixelmonData.damage.ToString();
-    this.element.mainTexture = Resources.Load(Path.Combine(ImageDefinitions.PathToElements, ((object) ArtikulController.Get.GetPixelmonElementTypeByID(monData.id)).ToString())) as Texture;
+    this.element.mainTexture = Resources.Load(Path.Combine(ImageDefinitions.PathToElements, ArtikulController.Get.GetPixelmonElementTypeByID(monData.id).ToString())) as Texture;
     switch (monData.rarityType)
     {
       case RarityType.Common:
@@ -142,7 +142,7 @@ public class FightCell : MonoBehaviour
   /// </summary>
   public void PlayDragDropAnimation(bool isPlay)
   {
-    if ((Object) this.anim == (Object) null)
+    if (this.anim == null)
       return;
     this.anim.enabled = isPlay;
     this._isDragAvailable = isPlay;

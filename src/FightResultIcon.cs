@@ -13,7 +13,7 @@ public class FightResultIcon : MonoBehaviour
   {
     if (!CustomContentController.Get.useCustomCube)
       return;
-    icon.mainTexture = Resources.Load<Texture>(string.Format("{0}/{1}_custom", (object) ImageDefinitions.PathToImages, (object) (type == FightResultIcon.FightResultType.WIN ? "boy_win" : "boy_lose")));
+    icon.mainTexture = Resources.Load<Texture>(string.Format("{0}/{1}_custom", ImageDefinitions.PathToImages, type == FightResultIcon.FightResultType.WIN ? "boy_win" : "boy_lose"));
   }
 
   public enum FightResultType

@@ -461,18 +461,18 @@ public class FightWindow : BaseGameWindow
 					continue;
 				}
 
-				PixelmonFightData dataFightTeam2;
+				PixelmonFightData opponent;
 
-				dataFightTeam2 = GetOpponentByTeam(dataFight.team);
+				opponent = GetOpponentByTeam(dataFight.team);
 
-				var elementTeam2 = ArtikulController.Get.GetElementData(dataFightTeam2.pixelMon.elementTypeDataID);
-				var elementTeam1 = ArtikulController.Get.GetElementData(dataFight.pixelMon.elementTypeDataID);
+				var opponentElement = ArtikulController.Get.GetElementData(opponent.pixelMon.elementTypeDataID);
+				var attackerElement = ArtikulController.Get.GetElementData(dataFight.pixelMon.elementTypeDataID);
 				int critChance = 0;
 				float critValue = 0;
-				var listCCT = elementTeam1.critElementList;
+				var listCCT = attackerElement.critElementList;
 				for (int k = 0; k < listCCT.Count; k++)
 				{
-					if (elementTeam2.elementType == listCCT[k].critElemetType)
+					if (opponentElement.elementType == listCCT[k].critElemetType)
 					{
 						critChance = listCCT[k].critChance;
 						critValue = listCCT[k].critValue;
@@ -495,7 +495,7 @@ public class FightWindow : BaseGameWindow
 					crit = (int)(damage * (critValue / 100));
 				}
 
-				dataFightTeam2.HP -= damage + crit;
+				opponent.HP -= damage + crit;
 				cnt++;
 				if (!CheckTeamHP(1) || !CheckTeamHP(2))
 				{
@@ -540,17 +540,17 @@ public class FightWindow : BaseGameWindow
 
 	private bool CheckTeamHP(int teamNumm)
 	{
-        bool result1 = false;
+        bool hasLivingMon = false;
 		var listTeam = teamNumm == 1 ? listTeam1 : listTeam2;
 		for (int i = 0; i < listTeam.Count; i++)
 		{
 			if (listTeam[i].HP > 0)
 			{
-				result1 = true;
+				hasLivingMon = true;
 			}
 		}
 
-		return result1;
+		return hasLivingMon;
 	}
 
 	/// <summary>

@@ -67,7 +67,7 @@ public sealed class GPSKalmanFilter {
 
 		double accuracy = locationInfo.horizontalAccuracy;
 
-		double nextLatitude = locationInfo.latitude;
+		double nextCoordinate = locationInfo.latitude;
 		// horizontalAccuracy is in metres, so it is converted to degrees to match the filtered
 		// coordinate.
 		double variance = accuracy * METER_TO_DEG;
@@ -79,23 +79,23 @@ public sealed class GPSKalmanFilter {
 		// The first accepted fix seeds the tracker with zero velocity and the fix's own variance.
 		if (mLatitudeTracker == null) {
 			mLatitudeTracker = new Kalmen1DFilter(TIME_STEP, COORDINATE_NOISE);
-			mLatitudeTracker.setState(nextLatitude, 0.0, variance);
+			mLatitudeTracker.setState(nextCoordinate, 0.0, variance);
 		}
 		mLatitudeTracker.predict(0);
-		mLatitudeTracker.update(nextLatitude, variance);
+		mLatitudeTracker.update(nextCoordinate, variance);
 
-		nextLatitude = locationInfo.longitude;
+		nextCoordinate = locationInfo.longitude;
 		// A degree of longitude shrinks with cos(latitude), so a metre is more degrees of it, e.g.
-		// at 60° the variance is twice that of latitude. 0.017453292 converts degrees to radians.
-		variance = accuracy / Math.Cos(locationInfo.latitude * 0.017453292f) * METER_TO_DEG;
+		// at 60° the variance is twice that of latitude.
+		variance = accuracy / Math.Cos(locationInfo.latitude * Mathf.Deg2Rad) * METER_TO_DEG;
 
 		if (mLongitudeTracker == null) {
 			mLongitudeTracker = new Kalmen1DFilter(TIME_STEP, COORDINATE_NOISE);	
-			mLongitudeTracker.setState(nextLatitude, 0.0, variance);
+			mLongitudeTracker.setState(nextCoordinate, 0.0, variance);
 		}
 
 		mLongitudeTracker.predict(0);
-		mLongitudeTracker.update(nextLatitude, variance);
+		mLongitudeTracker.update(nextCoordinate, variance);
 
 		_oldLatitude = locationInfo.latitude;
 		_oldLongitude = locationInfo.longitude;
@@ -144,7 +144,7 @@ public sealed class GPSKalmanFilter {
 
 	private float GetDiffInMeters(LocationInfo locationInfo) {
 		float diffLatitude = (float)(Math.Abs(locationInfo.latitude - _oldLatitude) * DEG_TO_METER);
-		float diffLongitude = (float)(Math.Abs(locationInfo.longitude - _oldLongitude) * DEG_TO_METER * Math.Cos(locationInfo.latitude * 0.017453292f));
+		float diffLongitude = (float)(Math.Abs(locationInfo.longitude - _oldLongitude) * DEG_TO_METER * Math.Cos(locationInfo.latitude * Mathf.Deg2Rad));
 
 		return Mathf.Sqrt(diffLatitude * diffLatitude + diffLongitude * diffLongitude);
 	}

@@ -33,8 +33,7 @@ public class GoldBarResultItem : MonoBehaviour {
                     return;
                 case MoneyType.ESSENTIAL:
                     count.text = "+" + cnt;
-                    var t1 = Resources.Load(Path.Combine(ImageDefinitions.PathToIcons, "icon_essential")) as Texture;
-                    icon.mainTexture = t1;
+                    icon.mainTexture = Resources.Load(Path.Combine(ImageDefinitions.PathToIcons, "icon_essential")) as Texture;
                     break;
                 case MoneyType.GOLD:
                     count.text = "+" + cnt;

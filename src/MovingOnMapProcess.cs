@@ -202,11 +202,11 @@ public sealed class MovingOnMapProcess : BaseProcess
 		{
 			float lerpValueMoving = 1f;
 			// Segments with zero length jump straight to their end.
-			float distPositionPlayer = _currentMovingData.EndMovingTime - _currentMovingData.StartMovingTime;
+			float movingDuration = _currentMovingData.EndMovingTime - _currentMovingData.StartMovingTime;
 			
-			if (distPositionPlayer > 0f)
+			if (movingDuration > 0f)
 			{
-				lerpValueMoving = Math.Min(1,(Time.time - _currentMovingData.StartMovingTime) / distPositionPlayer);
+				lerpValueMoving = Math.Min(1,(Time.time - _currentMovingData.StartMovingTime) / movingDuration);
 			}
 			
 			playerTransform.position = Vector3.Lerp(_currentMovingData.OldPositionPlayerOnMap,_currentMovingData.NewPositionPlayerOnMap,lerpValueMoving);

@@ -90,20 +90,20 @@ public sealed class PlayerTouchesMapProcess : BaseProcess
 			Ray rayMouseToMap = _cameraController.PlayerCamera.ScreenPointToRay(Input.mousePosition);
 			// Only the Quad, Pokemon and Trainer layers can be hit.
 			LayerMask mask = (1 << LayerMask.NameToLayer("Quad")) | (1 << LayerMask.NameToLayer("Pokemon")) | (1 << LayerMask.NameToLayer("Trainer"));
-			RaycastHit[] isRaycastHitObject = Physics.RaycastAll(rayMouseToMap, 100000f, mask);
+			RaycastHit[] hits = Physics.RaycastAll(rayMouseToMap, 100000f, mask);
 
 			// RaycastAll returns hits in no guaranteed order, so the first MapGamePoint found
 			// wins.
-			for(int i = 0; i < isRaycastHitObject.Count(); i++)
+			for(int i = 0; i < hits.Count(); i++)
 			{
-				if(isRaycastHitObject[i].collider.gameObject.GetComponent<MapGamePoint>() != null)
+				if(hits[i].collider.gameObject.GetComponent<MapGamePoint>() != null)
 				{
-					isRaycastHitObject[i].collider.gameObject.GetComponent<MapGamePoint>().OnClickPointProcess();
+					hits[i].collider.gameObject.GetComponent<MapGamePoint>().OnClickPointProcess();
 					return;
 				}
 			}
 
-			if(isRaycastHitObject != null && isRaycastHitObject.Count() > 0)
+			if(hits != null && hits.Count() > 0)
 			{
 				// Detaches the marker once and moves it to the Player layer so it stays at its
 				// world position.
@@ -113,7 +113,7 @@ public sealed class PlayerTouchesMapProcess : BaseProcess
 					NGUITools.SetChildLayer(_data.fpController.playerComponents.tapPoint.transform, LayerMask.NameToLayer("Player"));
 				}
 				
-				Vector3 endPositionTarget = isRaycastHitObject[0].point;
+				Vector3 endPositionTarget = hits[0].point;
 				// The marker height is fixed at 1.1, whatever the hit height.
 				endPositionTarget.y = 1.1f;
 				
@@ -163,18 +163,18 @@ public sealed class PlayerTouchesMapProcess : BaseProcess
 			// Needs at least two active touches, or the index is out of range.
 			Ray rayMouseToMap = _cameraController.PlayerCamera.ScreenPointToRay(Input.touches[1].position);
 			LayerMask mask = (1 << LayerMask.NameToLayer("Quad")) | (1 << LayerMask.NameToLayer("Pokemon")) | (1 << LayerMask.NameToLayer("Trainer"));
-			RaycastHit[] isRaycastHitObject = Physics.RaycastAll(rayMouseToMap, 100000f, mask);
+			RaycastHit[] hits = Physics.RaycastAll(rayMouseToMap, 100000f, mask);
 			
-			for(int i = 0; i < isRaycastHitObject.Count(); i++)
+			for(int i = 0; i < hits.Count(); i++)
 			{
-				if(isRaycastHitObject[i].collider.gameObject.GetComponent<MapGamePoint>() != null)
+				if(hits[i].collider.gameObject.GetComponent<MapGamePoint>() != null)
 				{
-					isRaycastHitObject[i].collider.gameObject.GetComponent<MapGamePoint>().OnClickPointProcess();
+					hits[i].collider.gameObject.GetComponent<MapGamePoint>().OnClickPointProcess();
 					return;
 				}
 			}
 			
-			if(isRaycastHitObject != null && isRaycastHitObject.Count() > 0)
+			if(hits != null && hits.Count() > 0)
 			{
 				if(_data.fpController.playerComponents.tapPoint.transform.parent != null)
 				{
@@ -182,7 +182,7 @@ public sealed class PlayerTouchesMapProcess : BaseProcess
 					NGUITools.SetChildLayer(_data.fpController.playerComponents.tapPoint.transform, LayerMask.NameToLayer("Player"));
 				}
 				
-				Vector3 endPositionTarget = isRaycastHitObject[0].point;
+				Vector3 endPositionTarget = hits[0].point;
 				endPositionTarget.y = 1.1f;
 				
 				_data.fpController.playerComponents.tapPoint.SetActive(true);

@@ -285,7 +285,7 @@ public class PokemonInfoWindow : BaseGameWindow
         string prefabPath = string.Format("{0}/{1}", PrefabDefinitions.PathToPixelMons, _monData.prefabName);
         var prefab = Resources.Load(prefabPath) as GameObject;
 
-        monModel = (GameObject)Instantiate(prefab, Vector3.zero, Quaternion.identity);
+        monModel = Instantiate(prefab, Vector3.zero, Quaternion.identity);
         monRotator.mon = monModel.transform;
 
         var t = monModel.GetComponent<MonInfoTransform>();

@@ -28,6 +28,6 @@ public class RewardContainer : MonoBehaviour
   {
     this.Icon.mainTexture = Resources.Load(name) as Texture;
     // A count of 5 shows as "+5", and 0 shows as "+0".
-    this.Count.text = string.Format("+{0}", (object) count.ToString());
+    this.Count.text = string.Format("+{0}", count.ToString());
   }
 }

@@ -28,12 +28,12 @@ public class ShopBlock : MonoBehaviour
 		NGUITools.SetActive(gameObject, true);
 		NGUITools.SetActive(itemTemplate.gameObject, false);
 
-		var addShopItem = ShopController.Get.GetShopItems(blockNumber);
+		var itemsData = ShopController.Get.GetShopItems(blockNumber);
 
 		// Items are ordered by their sort field rather than by storage order.
-		addShopItem.Sort((data1, data2) => data1.sort.CompareTo(data2.sort));
+		itemsData.Sort((data1, data2) => data1.sort.CompareTo(data2.sort));
 
-		var itemsCount = addShopItem.Count;
+		var itemsCount = itemsData.Count;
 		for (var i = 0; i < itemsCount; i++)
 		{
 			var go = NGUITools.AddChild(blockTable.gameObject, itemTemplate.gameObject);
@@ -42,7 +42,7 @@ public class ShopBlock : MonoBehaviour
 			NGUITools.SetActive(go.gameObject, true);
 			// The divider line shows only for items outside the first column: with 3 columns, i =
 			// 0, 3, 6 get none and i = 1, 2, 4, 5 get one.
-			shopItem.SetData(addShopItem[i], blockNumber, i % blockTable.columns > 0);
+			shopItem.SetData(itemsData[i], blockNumber, i % blockTable.columns > 0);
 			_items.Add(shopItem);
 		}
 
@@ -96,8 +96,8 @@ public class ShopBlock : MonoBehaviour
 		{
 			// Creature blocks take the creature from their first shop item, so an empty item list
 			// would throw here.
-			var giftNumber = ShopController.Get.GetShopItems(bn);
-			var myMonData = PixelMonStorageData.Get.GetObjectByKey(giftNumber[0].artikulId);
+			var itemsData = ShopController.Get.GetShopItems(bn);
+			var myMonData = PixelMonStorageData.Get.GetObjectByKey(itemsData[0].artikulId);
 			var levelData = UserPixelmonController.Get.GetCurrentLevelPixelmon(myMonData.id);
 			var pixUser = UserArtikulController.Get.GetUserArtikulByArtikulId(myMonData.id);
 

@@ -117,7 +117,7 @@ public class ShopWindow : BaseGameWindow
 
 	private void OnUserMoneyChanged(UserController.EventData eventData)
 	{
-		gems.text = UserController.Get.GetUserMoney((MoneyType)2).ToString();
+		gems.text = UserController.Get.GetUserMoney(MoneyType.Silver).ToString();
 	}
 
 	public void OnClickPlusGems()

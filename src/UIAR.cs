@@ -177,8 +177,8 @@ public class UIAR : MonoBehaviour
             {
                 GyroController.Get.active = true;
                 GyroController.Get.Update();
-                Vector3 vector3 = perspectiveCameraCT.rotation.eulerAngles;
-                objectContainer.transform.localEulerAngles = new Vector3(0, vector3.y, 0);
+                Vector3 cameraAngles = perspectiveCameraCT.rotation.eulerAngles;
+                objectContainer.transform.localEulerAngles = new Vector3(0, cameraAngles.y, 0);
                 InitCameraVirtual();
                 ButtonCameraOn.SetActive(true);
             }
@@ -260,8 +260,8 @@ public class UIAR : MonoBehaviour
             cameraCaptureUI.gameObject.SetActive(true);
             GyroController.Get.active = true;
             GyroController.Get.Update();
-            Vector3 vector3 = perspectiveCameraCT.rotation.eulerAngles;
-            objectContainer.transform.localEulerAngles = new Vector3(0, vector3.y, 0);
+            Vector3 cameraAngles = perspectiveCameraCT.rotation.eulerAngles;
+            objectContainer.transform.localEulerAngles = new Vector3(0, cameraAngles.y, 0);
 
             InitCameraVirtual();
             cameraActive = true;

@@ -115,7 +115,7 @@ public class UIGoldBar : UIAR
 
         string path = "Prefabs/Mining/" + miniGameData.prefab;
         GameObject mining = Resources.Load(path) as GameObject;
-        GameObject mf = (GameObject)(GameObject.Instantiate(mining, Vector3.zero, new Quaternion()));
+        GameObject mf = GameObject.Instantiate(mining, Vector3.zero, new Quaternion());
 
         NGUITools.SetLayer(mf, LayerMask.NameToLayer("PokemonCatchScene"));
 
@@ -208,8 +208,8 @@ public class UIGoldBar : UIAR
     /// </summary>
     public void CheckZeroPokeball()
     {
-        int val = UserPickController.Get.GetCommonPickCount;
-        if (val == 0)
+        int pickCount = UserPickController.Get.GetCommonPickCount;
+        if (pickCount == 0)
         {
             ButtonNoPick.gameObject.SetActive(true);
 
@@ -585,15 +585,15 @@ public class UIGoldBar : UIAR
     {
         GameObject gb = NGUITools.AddChild(dropContainer.gameObject, dropAnimation);
         gb.transform.localScale = dropAnimation.transform.localScale;
-        GoldBarDropAnimation year = gb.GetComponent<GoldBarDropAnimation>();
-        freeDrop.Add(year);
+        GoldBarDropAnimation gbda = gb.GetComponent<GoldBarDropAnimation>();
+        freeDrop.Add(gbda);
         gb.SetActive(false);
     }
 
-    public void FreeFreeDrop(GoldBarDropAnimation obj)
+    public void FreeFreeDrop(GoldBarDropAnimation gbda)
     {
-        freeDrop.Add(obj);
-        obj.gameObject.SetActive(false);
+        freeDrop.Add(gbda);
+        gbda.gameObject.SetActive(false);
     }
 
     /// <summary>
@@ -689,11 +689,11 @@ public class UIGoldBar : UIAR
                 break;
             }
 
-            int val;
+            int offset;
             if (slot == 1)
             {
-                val = offsetSlot;
-                if (posX + val > 540)
+                offset = offsetSlot;
+                if (posX + offset > 540)
                 {
                     okLeft = true;
                     slot++;
@@ -702,8 +702,8 @@ public class UIGoldBar : UIAR
             }
             else if (slot == 2)
             {
-                val = -offsetSlot;
-                if (posX + val < -540)
+                offset = -offsetSlot;
+                if (posX + offset < -540)
                 {
                     okRight = true;
                     slot++;
@@ -712,12 +712,12 @@ public class UIGoldBar : UIAR
             }
             else if (slot == 3)
             {
-                val = 0;
+                offset = 0;
             }
             else if (slot % 2 == 0)
             {
-                val = offsetSlot * (slot / 2);
-                if (posX + val > 540)
+                offset = offsetSlot * (slot / 2);
+                if (posX + offset > 540)
                 {
                     okLeft = true;
                     slot++;
@@ -726,8 +726,8 @@ public class UIGoldBar : UIAR
             }
             else
             {
-                val = -offsetSlot * (slot / 2);
-                if (posX + val < -540)
+                offset = -offsetSlot * (slot / 2);
+                if (posX + offset < -540)
                 {
                     okRight = true;
                     slot++;
@@ -735,7 +735,7 @@ public class UIGoldBar : UIAR
                 }
             }
             slot++;
-            res.Add(val);
+            res.Add(offset);
         }
         return res;
     }
