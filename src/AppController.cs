@@ -55,7 +55,7 @@ public sealed class AppController : BaseAppController {
         // инициализация менеджера потоков
         UnityThreadHelper.EnsureHelper();
         // запускаем обработчик событий
-        UpdateEventDispatcher.Get.РаботайБлядь();
+        UpdateEventDispatcher.Get.StartWorking();
       
         // инициализация конфигурационных параметров
         SharedSettings.Get.Init(SrvInfo.AppKey);
@@ -64,7 +64,7 @@ public sealed class AppController : BaseAppController {
         // инициализация контроллера аудио эффектов
         SoundsController.Init();
         // Запуск проверки Интернет соединения
-        CheckInternetConnectionController.Get.РаботайБлядь();
+        CheckInternetConnectionController.Get.StartWorking();
         // _initFail is only set by InitAppComponentFail, so a failure must be reported before this
         // point in the same call. Both buttons reload the app.
         if (_initFail) {

@@ -288,7 +288,7 @@ public class FightWindow : BaseGameWindow
 
 	IEnumerator SetEnemyFakeData()
 	{
-		PlayerFakeDataController.Get.РаботайБлядь();
+		PlayerFakeDataController.Get.StartWorking();
 		// Waits one frame after the fake data controller call before reading names and cups from
 		// it.
 		yield return null;

@@ -1,8 +1,4 @@
-using DG.Tweening;
 using engine.unity;
-using System;
-using UnityEngine;
-using Random = UnityEngine.Random;
 
 public class FightCalculatorWindowParams : WindowShowParameters
 {

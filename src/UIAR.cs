@@ -71,7 +71,7 @@ public class UIAR : MonoBehaviour
     private Transform _perspectiveCameraCT;
 
     private float cameraStartingTime;
-    public virtual bool shit_flag { get { return false; } }
+    public virtual bool gyroWithoutCamera { get { return false; } }
 
     private Transform cachedMainObjectTransform;
 
@@ -173,7 +173,7 @@ public class UIAR : MonoBehaviour
         }
         else
         {
-            if (shit_flag)
+            if (gyroWithoutCamera)
             {
                 GyroController.Get.active = true;
                 GyroController.Get.Update();
@@ -333,7 +333,7 @@ public class UIAR : MonoBehaviour
         ButtonCameraPhoto.SetActive(false);
         ButtonCameraPhotoOff.SetActive(false);
         Tastybits.CamCap.CameraCaptureUI.instance.StopCamera();
-        if (!shit_flag)
+        if (!gyroWithoutCamera)
         {
             GyroController.Get.active = false;
             perspectiveCameraCT.localEulerAngles = cameraStartRotation;

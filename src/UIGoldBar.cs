@@ -72,7 +72,7 @@ public class UIGoldBar : UIAR
 	}
 	
 	
-	public override bool shit_flag
+	public override bool gyroWithoutCamera
 	{
 		get
 		{

@@ -40,7 +40,7 @@ namespace engine.unity
         /// <summary>
         /// Starts the instance as an app-wide service: it exists from now on and survives scene loads.
         /// </summary>
-        public void РаботайБлядь()
+        public void StartWorking()
         {
             DontDestroyOnLoad(gameObject);
         }

@@ -7,7 +7,7 @@ namespace engine.unity
     {
         public static void EnsureHelper()
         {
-            Get.РаботайБлядь();
+            Get.StartWorking();
         }
     }
 }
